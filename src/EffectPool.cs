@@ -1,0 +1,8 @@
+using UnityEngine;
+
+//effects pool - comboEffect, BulletTimeEffect
+public class EffectPool : BarPool
+{ 
+
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//map poll
+public class MapPool : BarPool
+{ 
+}

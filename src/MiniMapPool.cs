@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//minimap poll
+public class MiniMapPool : BarPool
+{
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//pool of sound origin
+public class SoundPool : BarPool
+{
+
+}
