@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using LocalizeSpace;
 using UIManager;
-using UIManager.InAppPanels;
 using TypeReferences;
 
 /// <summary>

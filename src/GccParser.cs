@@ -2,7 +2,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Holoville.HOTween;
 
 /// <summary>
 /// Holds the remote offer and balance configuration in the serialized GCCInformation and copies the

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AMWindow;
 using UIManager;
 
 public class OfferInAppHandler : InAppHandler

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Rendering;
 
 //the script for putting on (material) the clothes of char and enemy
 public class PutOnClothes : MonoBehaviour

@@ -1,5 +1,4 @@
 using System.Collections;
-using cutscene;
 using UIManager;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UIManager;
 using UnityEngine.Purchasing.Extension;
-using UnityEngine.Purchasing.Security;
 using UnityEngine.SceneManagement;
 
 public class StoreManager : GenericSingletonClass<StoreManager>, IStoreListener

@@ -1,0 +1,109 @@
+// The host's scene builders: each creates the GameObjects and components that a scene of the game holds,
+// with their data assets from Resources.Load. Unity's scene files are not rebuilt; this is what they held.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UIManager;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+	public static class Scenes
+	{
+		public const string BootScene = "boot";
+
+		static readonly string[] names = { BootScene, "loading", "Menu", "FREERUN_GAME_UI", "Game0", "Game1", "Game2", "Game3" };
+
+		/// <summary>The connectivity page: the config server stand-in on this machine unless GAME_CONNECTIVITY_URL says otherwise.</summary>
+		public static string ConnectivityUrl
+		{
+			get { return Environment.GetEnvironmentVariable("GAME_CONNECTIVITY_URL") ?? "http://127.0.0.1:5077/admin/files/check_connection.html"; }
+		}
+
+		/// <summary>Registers every scene and prefab builder.</summary>
+		public static void Register()
+		{
+			EngineHook.SceneNames = names.ToList();
+			EngineHook.RegisterScene(BootScene, BuildBoot);
+			EngineHook.RegisterScene("loading", BuildLoading);
+			EngineHook.RegisterScene("Menu", BuildMenu);
+			EngineHook.RegisterScene("FREERUN_GAME_UI", () => Levels.BuildGame(true));
+			for (int i = 0; i < 4; i++)
+				EngineHook.RegisterScene("Game" + i, () => Levels.BuildGame(false));
+			Levels.RegisterPrefabs();
+		}
+
+		/// <summary>Registers the builders and loads the boot scene, as the player does at start.</summary>
+		public static void Boot()
+		{
+			Register();
+			SceneManager.LoadScene(BootScene);
+			EngineHook.Frame();
+		}
+
+		/// <summary>The boot scene: the persistent managers, the UI root, and LoadNextScene routing on.</summary>
+		static void BuildBoot()
+		{
+			GameObject managers = new GameObject("Managers");
+			managers.AddComponent<GDPR>();
+			managers.AddComponent<GameInfoParser>().gameInfo = Resources.Load<GameInfo>("GameInfo");
+			Fill(managers.AddComponent<GccParser>(), "information", Resources.Load<GCCInformation>("GCCInformation"));
+			Fill(managers.AddComponent<InterstitialManager>(), "adsInformation", Resources.Load<InterstitialInformation>("InterstitialInformation"));
+			Blanks.Fill(managers.AddComponent<AudioManager>());
+			managers.AddComponent<CustomeSteamAchievement>();
+			managers.AddComponent<ControlllerSettings>();
+			managers.AddComponent<DesktopManager>();
+			new GameObject("StoreManager").AddComponent<StoreManager>();
+			new GameObject("InternetManager").AddComponent<InternetManager>().SetURL(ConnectivityUrl);
+			BuildUI();
+			new GameObject("LoadNextScene").AddComponent<LoadNextScene>();
+		}
+
+		/// <summary>The persistent UI root: PanelManager and every panel of the game, closed.</summary>
+		public static void BuildUI()
+		{
+			if (PanelManager.Instance != null)
+				return;
+			GameObject root = EngineHook.CreateUI("UI");
+			root.AddComponent<DontDestroy>();
+			foreach (Type type in typeof(Panel).Assembly.GetTypes().Where(t => typeof(Panel).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Panel)).OrderBy(t => t.Name))
+			{
+				Component panel = Blanks.Create(type, type.Name, root.transform);
+				panel.gameObject.SetActive(false);
+			}
+			root.AddComponent<PanelManager>();
+		}
+
+		/// <summary>The loading scene: the UI with LoadingPanel open.</summary>
+		static void BuildLoading()
+		{
+			bool first = PanelManager.Instance == null;
+			BuildUI();
+			if (first)
+				new GameObject("OpenOnStart").AddComponent<OpenOnStart>().panel = typeof(LoadingPanel);
+		}
+
+		/// <summary>The menu scene: the UI root (built on the first start, opening LoadingPanel as the scene holds it).</summary>
+		static void BuildMenu()
+		{
+			BuildLoading();
+		}
+
+		static void Fill(Component component, string field, object value)
+		{
+			component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(component, value);
+		}
+	}
+
+	/// <summary>What a scene's UI shows when it starts: opens its panel once every object of the scene is awake.</summary>
+	public class OpenOnStart : MonoBehaviour
+	{
+		public Type panel;
+
+		void Start()
+		{
+			PanelManager.Instance.OpenPanel(panel, PanelPosition.Last);
+		}
+	}
+}

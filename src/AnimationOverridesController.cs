@@ -1,0 +1,22 @@
+// The game's own AnimationOverridesController (missing from the sources), written from StateController's
+// call ApplyOverrides(animationName, clip): puts clip in the slot named animationName of an override
+// controller made once over the character's animator controller.
+using UnityEngine;
+
+public class AnimationOverridesController : MonoBehaviour
+{
+    public PlayerObjectObserver playerObjectObserver;
+
+    private AnimatorOverrideController overrideController;
+
+    public void ApplyOverrides(string animationName, AnimationClip clip)
+    {
+        if (overrideController == null)
+        {
+            Animator animator = playerObjectObserver.characterAnimator;
+            overrideController = new AnimatorOverrideController(animator.runtimeAnimatorController);
+            animator.runtimeAnimatorController = overrideController;
+        }
+        overrideController[animationName] = clip;
+    }
+}

@@ -1,0 +1,32 @@
+// Starts the game for a test the way the host does: a save folder of the test's own, the engine reset,
+// the host's scene builders, the boot scene. Tests share the engine's static state, so they run one at a time.
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	public static class GameHost
+	{
+		/// <summary>Starts the game on a new save (or the given one) and runs it for the given time.</summary>
+		public static string Start(string saveDir = null, float seconds = 0f)
+		{
+			saveDir = saveDir ?? Directory.CreateTempSubdirectory("game-save").FullName;
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
+			EngineHook.Reset();
+			Scenes.Boot();
+			EngineHook.Run(seconds);
+			return saveDir;
+		}
+
+		/// <summary>What the host's quit command does: saves and ends.</summary>
+		public static void Quit()
+		{
+			EngineHook.SaveAndQuit();
+		}
+	}
+}
