@@ -72,19 +72,20 @@ namespace Host
 				Component panel = Blanks.Create(type, type.Name, root.transform);
 				panel.gameObject.SetActive(false);
 			}
+			UiMenu.Setup(root.transform);
+			UiShop.Setup(root.transform);
+			UiResults.Setup(root.transform);
 			root.AddComponent<PanelManager>();
 		}
 
-		/// <summary>The loading scene: the UI with LoadingPanel open.</summary>
+		/// <summary>The loading scene: the UI, with LoadingPanel open when the scene starts with nothing on screen.</summary>
 		static void BuildLoading()
 		{
-			bool first = PanelManager.Instance == null;
 			BuildUI();
-			if (first)
-				new GameObject("OpenOnStart").AddComponent<OpenOnStart>().panel = typeof(LoadingPanel);
+			OpenOnStart.Add(typeof(LoadingPanel));
 		}
 
-		/// <summary>The menu scene: the UI root (built on the first start, opening LoadingPanel as the scene holds it).</summary>
+		/// <summary>The menu scene holds the same UI; a start straight into it (LoadNextScene) shows LoadingPanel.</summary>
 		static void BuildMenu()
 		{
 			BuildLoading();
@@ -96,14 +97,21 @@ namespace Host
 		}
 	}
 
-	/// <summary>What a scene's UI shows when it starts: opens its panel once every object of the scene is awake.</summary>
+	/// <summary>What a scene's UI shows when it starts with nothing on screen: opens its panel once every object
+	/// of the scene is awake.</summary>
 	public class OpenOnStart : MonoBehaviour
 	{
 		public Type panel;
 
+		public static void Add(Type panel)
+		{
+			new GameObject("OpenOnStart").AddComponent<OpenOnStart>().panel = panel;
+		}
+
 		void Start()
 		{
-			PanelManager.Instance.OpenPanel(panel, PanelPosition.Last);
+			if (PanelManager.Instance.OpenPanels.Count == 0)
+				PanelManager.Instance.OpenPanel(panel, PanelPosition.Last);
 		}
 	}
 }

@@ -62,7 +62,8 @@ public class lookat : MonoBehaviour {
         switch (m_CompassState)
         {
             case CompassState.LookAt:
-                correctionVector.y = obj.position.y;
+                if (obj)
+                    correctionVector.y = obj.position.y;
                 break;
             case CompassState.IgnorHeight:
                 // IgnorHeight keeps the aim point at the arrow's own height, so the arrow turns

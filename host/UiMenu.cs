@@ -1,0 +1,12 @@
+// The inspector values that the UI scene gives its panels (lists, counts, settings the code reads).
+using UnityEngine;
+
+namespace Host
+{
+	public static class UiMenu
+	{
+		public static void Setup(Transform root)
+		{
+		}
+	}
+}
