@@ -30,6 +30,11 @@ namespace Host
 		/// <summary>Fills every unassigned serialized reference of the object (public or [SerializeField]).</summary>
 		public static void Fill(object target, int depth = 0)
 		{
+			Fill(target, depth, target as Component);
+		}
+
+		static void Fill(object target, int depth, Component owner)
+		{
 			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
@@ -42,14 +47,38 @@ namespace Host
 					if (value is UnityEngine.Object uo ? uo != null : value != null)
 					{
 						if (!(value is UnityEngine.Object) && IsSerializableClass(f.FieldType) && depth < 4)
-							Fill(value, depth + 1);
+							Fill(value, depth + 1, owner);
 						continue;
 					}
-					object blank = Blank(f.FieldType, f.Name, target as Component, depth);
+					object blank = Blank(f.FieldType, f.Name, owner, depth);
 					if (blank != null)
 						f.SetValue(target, blank);
+					if (blank is GameObject || blank is Component)
+					{
+						placed.Add(new KeyValuePair<object, FieldInfo>(target, f));
+						placedObjects.Add((UnityEngine.Object)blank);
+					}
 				}
 			}
+		}
+
+		static readonly List<KeyValuePair<object, FieldInfo>> placed = new List<KeyValuePair<object, FieldInfo>>();
+		static readonly List<UnityEngine.Object> placedObjects = new List<UnityEngine.Object>();
+
+		/// <summary>Removes the blank objects whose field the scene set up later with an object of its own.</summary>
+		public static void DropReplaced()
+		{
+			for (int i = 0; i < placed.Count; i++)
+			{
+				object now = placed[i].Value.GetValue(placed[i].Key);
+				if (!ReferenceEquals(now, placedObjects[i]) && placedObjects[i] != null)
+				{
+					GameObject go = placedObjects[i] is Component c ? c.gameObject : (GameObject)placedObjects[i];
+					UnityEngine.Object.DestroyImmediate(go);
+				}
+			}
+			placed.Clear();
+			placedObjects.Clear();
 		}
 
 		static bool IsSerializableClass(Type t)
@@ -68,7 +97,7 @@ namespace Host
 			{
 				object o = Activator.CreateInstance(type);
 				if (depth < 4)
-					Fill(o, depth + 1);
+					Fill(o, depth + 1, owner);
 				return o;
 			}
 			if (!typeof(UnityEngine.Object).IsAssignableFrom(type) || owner == null || depth >= 3)

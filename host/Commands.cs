@@ -1,4 +1,4 @@
-// The host's typed commands: look, click, input, press, release, wait, quit (README).
+// The host's typed commands: look, click, escape, input, press, release, wait, quit (README).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -37,6 +37,7 @@ namespace Host
 				case "input": Luminosity.IO.InputHostHook.SetAxis(parts[1], float.Parse(parts[2], CultureInfo.InvariantCulture)); break;
 				case "press": Luminosity.IO.InputHostHook.Press(parts[1]); break;
 				case "release": Luminosity.IO.InputHostHook.Release(parts[1]); break;
+				case "escape": PanelManager.Instance.Escape(); EngineHook.Frame(); break;
 				case "wait": EngineHook.Run(float.Parse(parts[1], CultureInfo.InvariantCulture)); break;
 				case "quit": Quit(); break;
 				default: output.WriteLine("unknown command: " + parts[0]); break;

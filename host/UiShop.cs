@@ -1,5 +1,9 @@
 // The inspector values that the UI scene gives its panels (lists, counts, settings the code reads).
+// Issue 8: the shop (its two tabs and their purchase entries), the offers, and the purchase buttons.
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -7,6 +11,128 @@ namespace Host
 	{
 		public static void Setup(Transform root)
 		{
+			Shop(Panel<ShopPanel>(root));
+			Offer(Panel<StaticOfferPanel>(root));
+			Offer(Panel<WelcomeOfferPanel>(root));
+			Carousel(Panel<CarouselOfferPanel>(root));
+			FullScreenOfferPanel boots = Panel<FullScreenOfferPanel>(root);
+			Set(boots, "musicID", new List<MusicID> { MusicID.None });
+			Button(boots.transform, "ProBootsButton", GameStats.expensiveBootsOfferID, GameStats.expensiveBootsOfferID, GameStats.bootsOfferID);
+		}
+
+		/// <summary>Tab 0 holds the one-time offers, tab 1 the respect packs (ShopPanel logs them so).</summary>
+		static void Shop(ShopPanel shop)
+		{
+			CanvasGroup offers = EngineHook.CreateUI("OffersTab", shop.transform).AddComponent<CanvasGroup>();
+			CanvasGroup respect = EngineHook.CreateUI("RespectTab", shop.transform).AddComponent<CanvasGroup>();
+			var tabs = new List<ShopsSubPanels>();
+			foreach (CanvasGroup area in new[] { offers, respect })
+				tabs.Add(new ShopsSubPanels { area = area, button = EngineHook.CreateUI(area.name + "Button", shop.transform).AddComponent<Animator>() });
+			Set(shop, "shopsSubPanels", tabs);
+
+			Entry<OfferNonConsumableSubPanel>(offers, "Vip", GameStats.VipID, GameStats.VipID);
+			Entry<NoAdsNonConsumableSubPanel>(offers, "NoAds", GameStats.noAdsID, GameStats.noAdsID, GameStats.VipID);
+			Entry<FullScreenOfferNonConsumableSubPanel>(offers, "Boots", GameStats.bootsOfferID, GameStats.bootsOfferID, GameStats.expensiveBootsOfferID);
+			Entry<NonConsumableSubPanel>(offers, "ProBoots", GameStats.expensiveBootsOfferID, GameStats.expensiveBootsOfferID, GameStats.bootsOfferID);
+			Entry<ConsumableSubPanel>(respect, "SmallPack", GameStats.small_gold_packID);
+			Entry<MediumPackConsumableSubPanel>(respect, "MediumPack", GameStats.medium_gold_packID);
+			Entry<LargePackConsumableSubPanel>(respect, "LargePack", GameStats.large_gold_packID);
+		}
+
+		/// <summary>A shop entry: its purchase id, the ids that make it owned, and named parts for `look`.</summary>
+		static void Entry<T>(CanvasGroup tab, string name, string id, params string[] owned) where T : ConsumableSubPanel
+		{
+			T entry = Blanks.Create<T>(name, tab.transform);
+			entry.purchaseID = id;
+			entry.callPlace = "ShopPanel";
+			Parts(entry, name, entry.purchaseButton, entry.purchasePrice, entry.notAvailableSign);
+			foreach (Text text in entry.GetComponentsInChildren<Text>(true))
+				if (text.gameObject.name == "bonusText" || text.gameObject.name == "purchaseButtonText" || text.gameObject.name.StartsWith("more"))
+					text.gameObject.name = name + "." + text.gameObject.name;
+			NonConsumableSubPanel once = entry as NonConsumableSubPanel;
+			if (once != null)
+			{
+				once.purchaseIDForSuccess = new List<string>(owned);
+				Label(once.successSign, name + "Owned", "owned");
+			}
+		}
+
+		/// <summary>A PurchaseButton (its scene wiring calls OnShow/OnHide; TryBuy is empty in src).</summary>
+		static void Button(Transform parent, string name, string id, params string[] owned)
+		{
+			PurchaseButton button = Blanks.Create<PurchaseButton>(name, parent);
+			button.purchaseType = PurchaseType.money;
+			button.purchaseID = id;
+			button.callPlace = "ShopPanel";
+			button.purchaseIDForSuccess = new List<string>(owned);
+			Parts(button, name, button.purchaseButton, button.purchasePrice, button.notAvailableSign);
+			Label(button.successSign, name + "Owned", "owned");
+			// Nothing shows until the scene's wiring calls OnShow.
+			button.purchaseButton.SetActive(false);
+			button.successSign.SetActive(false);
+			button.notAvailableSign.SetActive(false);
+		}
+
+		static void Parts(Component entry, string name, GameObject buy, Text price, GameObject notAvailable)
+		{
+			buy.name = name + "Buy";
+			buy.AddComponent<Button>();
+			price.gameObject.name = name + "Price";
+			Label(notAvailable, name + "NotAvailable", "not available");
+		}
+
+		static void Label(GameObject sign, string name, string text)
+		{
+			sign.name = name;
+			(sign.GetComponent<Text>() ?? sign.AddComponent<Text>()).text = text;
+		}
+
+		/// <summary>The offers' close cross is a button; its countdown shows as text.</summary>
+		static void Offer(Component panel)
+		{
+			GameObject cross = Get<GameObject>(panel, "offerCrossObj");
+			cross.name = "closeCross";
+			cross.AddComponent<Button>();
+			Get<GameObject>(panel, "offerTimerCrossObj").name = "crossTimer";
+			Get<Text>(panel, "offerTimerCrossText").gameObject.name = "crossCountdown";
+			Get<Text>(panel, "price").gameObject.name = "price";
+		}
+
+		/// <summary>Four pages; the last one (the no-ads page) is left out of the rotation when ads are off.</summary>
+		static void Carousel(CarouselOfferPanel panel)
+		{
+			Offer(panel);
+			GameObject[] pages = new GameObject[4];
+			string[] names = { "depo", "modes", "characters", "noads" };
+			for (int i = 0; i < pages.Length; i++)
+				pages[i] = EngineHook.CreateUI("page." + names[i], panel.transform);
+			Set(panel, "Pages", pages);
+		}
+
+		static T Panel<T>(Transform root) where T : Component
+		{
+			return root.Find(typeof(T).Name).GetComponent<T>();
+		}
+
+		static T Get<T>(object target, string field)
+		{
+			return (T)Field(target, field).GetValue(target);
+		}
+
+		static void Set(object target, string field, object value)
+		{
+			Field(target, field).SetValue(target, value);
+		}
+
+		static FieldInfo Field(object target, string field)
+		{
+			for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (f != null)
+					return f;
+			}
+			throw new System.MissingFieldException(target.GetType().Name + "." + field);
 		}
 	}
 }

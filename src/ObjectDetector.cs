@@ -266,10 +266,10 @@ public class ObjectDetector : MonoBehaviour
             }
             else
             {
-                if (Physics.Raycast(lastPoint - Vector3.forward * 0.1f, -transform.up, out hit,
+                if (Physics.Raycast(lastPoint - transform.forward * 0.1f, -transform.up, out hit,
                     objectDetectorSettings.lengthVerticalRayCast, objectDetectorSettings.targetLayers))
                 {
-                    Debug.DrawLine(lastPoint - Vector3.forward * 0.1f, hit.point, Color.green);
+                    Debug.DrawLine(lastPoint - transform.forward * 0.1f, hit.point, Color.green);
                     bottomHeight = Mathf.Abs(lastPoint.y - hit.point.y);
                 }
                 

@@ -20,10 +20,6 @@ namespace UIManager
 	{
 		public static PanelManager Instance { get; private set; }
 
-		/// <summary>The panel opened at start, if set (the screen the UI starts on).</summary>
-		[ClassExtends(typeof(Panel))]
-		[SerializeField] private ClassTypeReference startPanel;
-
 		/// <summary>Open panels, bottom first; the last one is on top.</summary>
 		private readonly List<Panel> openPanels = new List<Panel>();
 
@@ -56,8 +52,6 @@ namespace UIManager
 			if (Instance != this)
 				return;
 			Init();
-			if (startPanel != null && startPanel.Type != null && openPanels.Count == 0)
-				OpenPanel(startPanel.Type, PanelPosition.Last);
 		}
 
 		private void OnDestroy()
@@ -75,6 +69,10 @@ namespace UIManager
 				if (panels[i] != null && panels[i].active && openPanels.Contains(panels[i]))
 					panels[i].Tick();
 			}
+			// The bottom banner follows the open panels (InterstitialInformation.panelsWithoutBanners) and its timers.
+			InterstitialManager ads = InterstitialManager.Instance;
+			if (ads != null)
+				ads.SetBannerVisible();
 		}
 
 		/// <summary>Once: the panels that are not open are switched off (a panel's GameObject is active

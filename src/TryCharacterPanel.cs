@@ -94,15 +94,15 @@ public class TryCharacterPanel : Panel
     public void Close()
     {
         AudioManager.Instance.PlayTap();
-
+        bool freeTrial = GameStats.tryGame == GameInfoParser.instance.CurrentNumberOfGame();
         GameStats.tryCharacterActive = false;
         GameStats.AddShowTryCharacter();
 
-        // tryGame is reset before the comparison below, so that check is true only when
-        // CurrentNumberOfGame() returns 0.
+        // The free-trial check is read above, before AddShowTryCharacter and this reset change
+        // its terms.
         GameStats.tryGame = 0;
 
-        if (GameStats.tryGame == GameInfoParser.instance.CurrentNumberOfGame())
+        if (freeTrial)
         {
             Analytics.CloseTryCharacter(GameInfoParser.instance.GetCharacter()[currentTryCharacter].name, true);
             LoadLevel();

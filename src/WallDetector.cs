@@ -112,7 +112,7 @@ public class WallDetector : MonoBehaviour
 
             for (int i = 0; i < heights.Count; i++)
             {
-                float dist = Vector3.Distance(prevCheckPoint, currentCheckPoint);
+                float dist = GetHorizontalDistance(prevCheckPoint, currentCheckPoint);
                 
                 if (dist < horizontalSensitivityChecker)
                 {

@@ -12,6 +12,7 @@ using System.Net;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Threading;
 
 namespace ConfigServer
 {
@@ -27,12 +28,30 @@ namespace ConfigServer
 			}
 			string dataDir = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "data");
 
-			HttpListener listener = new HttpListener();
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			listener.Start();
+			HttpListener listener = Start(port, dataDir);
 			Console.WriteLine("config server listening on http://127.0.0.1:" + port + "/ (data: " + dataDir + ")");
 
 			Console.CancelKeyPress += (s, e) => { e.Cancel = true; listener.Stop(); };
+			while (listener.IsListening)
+			{
+				Thread.Sleep(200);
+			}
+			return 0;
+		}
+
+		/// <summary>Starts listening on 127.0.0.1:port and serves on a background thread until the listener is
+		/// stopped or closed (Main and in-process tests both start it this way).</summary>
+		public static HttpListener Start(int port, string dataDir)
+		{
+			HttpListener listener = new HttpListener();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			new Thread(() => Serve(listener, dataDir)) { IsBackground = true, Name = "ConfigServer" }.Start();
+			return listener;
+		}
+
+		private static void Serve(HttpListener listener, string dataDir)
+		{
 			while (listener.IsListening)
 			{
 				HttpListenerContext context;
@@ -48,6 +67,10 @@ namespace ConfigServer
 				{
 					break;
 				}
+				catch (InvalidOperationException)
+				{
+					break;
+				}
 				try
 				{
 					Handle(context, dataDir);
@@ -58,7 +81,6 @@ namespace ConfigServer
 					try { Answer(context, 500, "text/plain", "server error"); } catch (Exception) { }
 				}
 			}
-			return 0;
 		}
 
 		private static void Handle(HttpListenerContext context, string dataDir)

@@ -2,6 +2,7 @@
 // the host's scene builders, the boot scene. Tests share the engine's static state, so they run one at a time.
 using System;
 using System.IO;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -18,9 +19,18 @@ namespace Game.Tests
 			saveDir = saveDir ?? Directory.CreateTempSubdirectory("game-save").FullName;
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
 			EngineHook.Reset();
+			ResetStatics();
 			Scenes.Boot();
 			EngineHook.Run(seconds);
 			return saveDir;
+		}
+
+		/// <summary>A new start of the program for the statics that route the first screens: the loading screen's
+		/// first show goes to the menu.</summary>
+		static void ResetStatics()
+		{
+			typeof(LoadingPanel).GetField("startScene", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
+			GameStats.inMenu = false;
 		}
 
 		/// <summary>What the host's quit command does: saves and ends.</summary>

@@ -182,6 +182,7 @@ namespace UnityEngine
             s_Invokes.Clear();
             s_PendingDestroy.Clear();
             s_PrefabCache.Clear();
+            Resources.ClearLoaded();
             s_BuildDepth = 0;
             s_AssetBuild = 0;
             Time.Reset();

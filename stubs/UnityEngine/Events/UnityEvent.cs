@@ -1,4 +1,5 @@
 // Stand-in for Unity's UnityEngine.Events.UnityEvent / UnityAction (engine not rebuilt): only the members the game calls.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -6,10 +7,12 @@ namespace UnityEngine.Events
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 
+	[Serializable]
 	public abstract class UnityEventBase
 	{
 	}
 
+	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
 		private readonly List<UnityAction> listeners = new List<UnityAction>();
@@ -26,6 +29,7 @@ namespace UnityEngine.Events
 		}
 	}
 
+	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();

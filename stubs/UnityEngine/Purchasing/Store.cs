@@ -201,13 +201,16 @@ namespace UnityEngine.Purchasing
 			m_Deferred = callback;
 		}
 
-		/// <summary>Runs action in the Updated phase of the frame after the current one.</summary>
+		/// <summary>Runs action in the Updated phase of the next frame (the frame after the current one when called
+		/// during a frame).</summary>
 		internal static void NextFrame(Action action)
 		{
+			int queuedAt = Time.frameCount;
 			Action<float> run = null;
-			Action<float> arm = null;
 			run = dt =>
 			{
+				if (Time.frameCount <= queuedAt)
+					return;
 				EngineHook.Updated -= run;
 				try
 				{
@@ -218,12 +221,7 @@ namespace UnityEngine.Purchasing
 					Debug.LogException(x);
 				}
 			};
-			arm = dt =>
-			{
-				EngineHook.LateUpdated -= arm;
-				EngineHook.Updated += run;
-			};
-			EngineHook.LateUpdated += arm;
+			EngineHook.Updated += run;
 		}
 	}
 }

@@ -1,0 +1,341 @@
+// Issue 9: results, double reward, roulette, characters, skins, trial character and the profile header,
+// driven as the player does: the host's typed commands (click, escape, a tap on a named button).
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Host;
+using UIManager;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class ResultsTests : IDisposable
+	{
+		readonly StringWriter output = new StringWriter();
+
+		/// <summary>The game's statics outlive a test: leave them as the first start leaves them (menu, no trial).</summary>
+		public void Dispose()
+		{
+			GameStats.inMenu = true;
+			GameStats.tryGame = 0;
+			GameStats.tryCharacter = 0;
+			GameStats.tryCharacterActive = false;
+			Time.timeScale = 1f;
+		}
+		static string online;
+		static readonly string offline = "http://127.0.0.1:" + FreePort() + "/check_connection.html";
+
+		static int FreePort()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			return port;
+		}
+
+		/// <summary>A connectivity page on this machine, answering "ok".</summary>
+		static string Online()
+		{
+			if (online != null)
+				return online;
+			int port = FreePort();
+			HttpListener web = new HttpListener();
+			web.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			web.Start();
+			new Thread(() =>
+			{
+				while (true)
+				{
+					HttpListenerContext c = web.GetContext();
+					byte[] body = System.Text.Encoding.UTF8.GetBytes("<html><body>ok</body></html>");
+					c.Response.OutputStream.Write(body, 0, body.Length);
+					c.Response.Close();
+				}
+			}) { IsBackground = true }.Start();
+			return online = "http://127.0.0.1:" + port + "/check_connection.html";
+		}
+
+		/// <summary>Starts on the menu (tutorial done) with the given respect, no offer due, no trial running.</summary>
+		static void Boot(int respect = 0, bool internet = true)
+		{
+			if (PanelManager.Instance != null)
+				Until(() => AMEvents.Internet.PendingChecks == 0);
+			string save = Directory.CreateTempSubdirectory("game-save").FullName;
+			File.WriteAllText(Path.Combine(save, "playerprefs.json"), "{\"ints\":{\"TutorialComplete\":1,\"PayScores\":" + respect + "}}");
+			GameStats.TimerForAllBanner = DateTime.UtcNow.AddHours(1);
+			GameStats.tryGame = 0;
+			GameStats.tryCharacter = 0;
+			GameStats.tryCharacterActive = false;
+			GameStats.inMenu = true;
+			GameHost.Start(save, 3f);
+			InternetManager.Instance.SetURL(internet ? Online() : offline);
+		}
+
+		void Run(string line)
+		{
+			new Commands(output).Run(line);
+		}
+
+		static void Until(Func<bool> done)
+		{
+			for (int i = 0; i < 400 && !done(); i++)
+			{
+				EngineHook.Run(0.05f);
+				Thread.Sleep(5);
+			}
+			Assert.True(done());
+		}
+
+		static bool Open<T>() where T : Panel
+		{
+			return PanelManager.Instance.IsActivePanel(typeof(T));
+		}
+
+		static T Panel<T>() where T : Panel
+		{
+			return (T)PanelManager.Instance.GetPanel(typeof(T));
+		}
+
+		static string TextOf<T>(string name) where T : Panel
+		{
+			return Panel<T>().GetComponentsInChildren<Text>().First(t => t.gameObject.name == name).text;
+		}
+
+		static bool Shown<T>(string name) where T : Panel
+		{
+			return Panel<T>().GetComponentsInChildren<Transform>().Any(t => t.gameObject.name == name);
+		}
+
+		/// <summary>What GamePanel does when a level of location 0, stage 0 ends: the result, then ResultPanel.</summary>
+		static void FinishLevel(int level, bool win, int star)
+		{
+			GameStats.SetLevel(0, level);
+			GameInfoParser.instance.SetCurrentWin(win);
+			GameInfoParser.instance.SetCurrentStar(win ? star : 0);
+			PanelManager.Instance.OpenCooperativePanel(typeof(ResultPanel), PanelPosition.Last);
+		}
+
+		[Fact]
+		public void AWinShowsStarsAddsRespectAndExperienceLevelsUpAndNextPlaysTheNextLevel()
+		{
+			Boot();
+			GameInfoParser g = GameInfoParser.instance;
+			GameStats.SetProfileExp(g.TotalExperience(1) - 1);
+			int respect = g.GetModeRespect(0, 0, 1, 2);
+			FinishLevel(1, true, 2);
+			Assert.Equal("Completed", TextOf<ResultPanel>("result"));
+			Assert.True(Shown<ResultPanel>("star2") && !Shown<ResultPanel>("star3") && Shown<ResultPanel>("nextButton") && !Shown<ResultPanel>("retryButton"));
+			Assert.Equal(respect, GameStats.GetRespect());
+			Assert.Equal(2, GameStats.GetProfileLevel());
+			Assert.Equal(g.GainExperience(1) - 1, GameStats.GetProfileExp());
+			Assert.Equal("lvlUp", AudioManager.Instance.LastPlayed.name);
+			Assert.Equal(2, GameStats.GetStarForLevel(0, 0, 1));
+			Assert.True(GameStats.GetAvailableLevel(0, 0, 2));
+			EngineHook.Run(3f);
+			Assert.Equal("+" + respect, TextOf<ResultPanel>("respectGained"));
+
+			Run("click TapButton.Press nextButton");
+			Assert.Equal(2, GameStats.GetLevel(0));
+			Assert.False(GameStats.inMenu);
+			Assert.True(Open<LoadingPanel>() && !Open<ResultPanel>());
+		}
+
+		[Fact]
+		public void ALossGivesHalfTheExperienceAndNoRespectRestartReplaysSettingsAndEscapeGoToTheMenu()
+		{
+			Boot();
+			FinishLevel(1, false, 0);
+			Assert.Equal("Failed", TextOf<ResultPanel>("result"));
+			Assert.True(Shown<ResultPanel>("retryButton") && !Shown<ResultPanel>("nextButton") && !Shown<ResultPanel>("star1"));
+			Assert.Equal(0, GameStats.GetRespect());
+			Assert.Equal(Mathf.RoundToInt(GameInfoParser.instance.GainExperience(1) / 2f), GameStats.GetProfileExp());
+			Assert.False(GameStats.GetAvailableLevel(0, 0, 2));
+
+			Run("click ResultPanel.OpenSettingsScreen");
+			Assert.True(Open<OptionsPanel>() && Open<ResultPanel>());
+			PanelManager.Instance.ClosePanel(typeof(OptionsPanel));
+			Run("click TapButton.Press retryButton");
+			Assert.True(Open<LoadingPanel>());
+			Assert.False(GameStats.inMenu);
+			Assert.Equal(1, GameStats.GetLevel(0));
+
+			FinishLevel(1, false, 0);
+			Run("escape");
+			Assert.True(GameStats.inMenu && Open<LoadingPanel>());
+		}
+
+		[Fact]
+		public void TheDoubleRewardGivesTheRespectAndExperienceOnceMoreAndNothingOffline()
+		{
+			Boot();
+			FinishLevel(1, true, 3);
+			int respect = GameStats.GetRespect();
+			int exp = GameStats.GetProfileExp();
+			Run("click TapButton.Press doubleRewardButton");
+			Until(() => GameStats.GetRespect() == 2 * respect);
+			Assert.Equal(2 * exp, GameStats.GetProfileExp());
+			Assert.False(Shown<ResultPanel>("doubleRewardButton"));
+			EngineHook.Run(2f);
+			Assert.Equal(2 * respect, GameStats.GetRespect());
+
+			Boot(internet: false);
+			FinishLevel(1, true, 3);
+			respect = GameStats.GetRespect();
+			Run("click ResultPanel.CallReward");
+			Until(() => Open<NoInternetPanel>());
+			EngineHook.Run(2f);
+			Assert.Equal(respect, GameStats.GetRespect());
+		}
+
+		[Fact]
+		public void TheRouletteOpensAfterTheAdSpinsToAPrizeOfTheSettingsAndCollectAddsIt()
+		{
+			Boot(respect: 100);
+			Run("click MenuPanel.OpenRouletteScreen");
+			Until(() => Open<BonusPanel>());
+			Run("click BonusPanel.Activate");
+			Assert.False(Shown<BonusPanel>("rouletteButton"));
+			Until(() => Open<BonusWinPanel>());
+			int up = GameStats.currentBonusUpSettings.value, down = GameStats.currentBonusDownSettings.value;
+			Assert.Contains(up, new[] { 10, 25, 50, 100 });
+			Assert.Contains(down, new[] { 1, 2, 3 });
+			Assert.Equal("+" + up * down, TextOf<BonusWinPanel>("prize"));
+			Run("click TapButton.Press collectButton");
+			Assert.Equal(100 + up * down, GameStats.GetRespect());
+			Run("click TapButton.Press collectButton");
+			EngineHook.Run(2f);
+			Assert.Equal(100 + up * down, GameStats.GetRespect());
+			Assert.False(Open<BonusPanel>() || Open<BonusWinPanel>());
+		}
+
+		[Fact]
+		public void CharactersCompareStatsBuyWithRespectOrOpenTheShopSelectAndStart()
+		{
+			Boot(respect: 1600);
+			PanelManager.Instance.OpenPanel(typeof(CharacterPanel), PanelPosition.Last);
+			Run("click CharacterPanel.SetPage 2");
+			Assert.Equal("Rico", TextOf<CharacterPanel>("characterName"));
+			DataInfoPanel speed = Panel<CharacterPanel>().GetComponentsInChildren<DataInfoPanel>().First();
+			Assert.Equal("2/10", speed.textProgress.text);
+			Assert.True(speed.progressGreen.fillAmount > speed.progress.fillAmount && speed.progressRed.fillAmount == 0f);
+			Run("click TapButton.Press mainButton");
+			Assert.True(Open<ShopPanel>() || Open<NoInternetPanel>());
+			Assert.False(GameStats.GetBoughtCharacter(2));
+			PanelManager.Instance.ClosePanel(typeof(ShopPanel));
+			PanelManager.Instance.ClosePanel(typeof(NoInternetPanel));
+
+			Run("click CharacterPanel.SetPage 1");
+			Run("click TapButton.Press mainButton");
+			Assert.True(GameStats.GetBoughtCharacter(1));
+			Assert.Equal(1, GameStats.GetCharacter());
+			Assert.Equal(100, GameStats.GetRespect());
+			Run("click CharacterPanel.SetPage 0");
+			speed = Panel<CharacterPanel>().GetComponentsInChildren<DataInfoPanel>().First();
+			Assert.True(speed.progressRed.fillAmount > speed.progress.fillAmount && speed.progressGreen.fillAmount == 0f);
+			Assert.Equal(3, Panel<CharacterPanel>().GetComponentsInChildren<DataInfoPanel>().Length);
+			Run("click TapButton.Press portrait0");
+			Assert.Equal(0, GameStats.GetCharacter());
+			Run("click TapButton.Press mainButton");
+			Assert.True(Open<LoadingPanel>() && !GameStats.inMenu);
+		}
+
+		[Fact]
+		public void SkinsPreviewWearABoughtOneBuyWithRespectOrOpenTheShop()
+		{
+			Boot(respect: 500);
+			PanelManager.Instance.OpenPanel(typeof(CustomizePanel), PanelPosition.Last);
+			Run("click TapButton.Press skin2");
+			Assert.Equal(2, GameStats.GetSelectSkin(0));
+			Assert.Equal(0, GameStats.GetSkin(0));
+			Run("click TapButton.Press mainButton");
+			Assert.True(Open<ShopPanel>() || Open<NoInternetPanel>());
+			Assert.False(GameStats.GetBoughtSkin(0, 2));
+			PanelManager.Instance.ClosePanel(typeof(ShopPanel));
+			PanelManager.Instance.ClosePanel(typeof(NoInternetPanel));
+
+			Run("click TapButton.Press skin1");
+			Run("click TapButton.Press mainButton");
+			Assert.True(GameStats.GetBoughtSkin(0, 1));
+			Assert.Equal(1, GameStats.GetSkin(0));
+			Assert.Equal(100, GameStats.GetRespect());
+			Run("click TapButton.Press skin0");
+			Run("click TapButton.Press skin0");
+			Assert.Equal(0, GameStats.GetSkin(0));
+			Run("click TapButton.Press skin1");
+			Run("click TapButton.Press skin1");
+			Assert.Equal(1, GameStats.GetSkin(0));
+			Run("escape");
+			Assert.True(Open<CharacterPanel>());
+
+			Run("click CharacterPanel.OpenCustomizeScreen");
+			Run("click TapButton.Press mainButton");
+			Assert.True(Open<LoadingPanel>());
+			Func<PutOnClothes> player = () => EngineHook.AllObjects.Select(go => go.GetComponent<PutOnClothes>()).FirstOrDefault(c => c != null && c.gameObject.tag == "Player");
+			Until(() => player() != null);
+			Assert.Same(GameInfoParser.instance.GetSkinMaterial(Characters.Character1, Skins.Skin2), player().meshRenderer.material);
+		}
+
+		[Fact]
+		public void TheTrialCharacterPlaysOneRunFreeThenIsOfferedForRespect()
+		{
+			Boot(respect: 2000);
+			int turn = GameInfoParser.instance.CurrentNumberOfGame();
+			GameStats.tryGame = turn - 1;
+			FinishLevel(0, true, 3);
+			Run("click ResultPanel.ResumeGame");
+			Assert.True(Open<TryCharacterPanel>());
+			int trial = GameInfoParser.instance.NextNotBoughtCharacter();
+			Assert.Equal(GameInfoParser.instance.GetCharacterName(trial), TextOf<TryCharacterPanel>("characterName"));
+			Run("click TryCharacterPanel.TryCharacter");
+			Assert.True(Open<LoadingPanel>());
+			Assert.Equal(trial, GameStats.GetCharacter());
+			Assert.False(GameStats.GetBoughtCharacter(trial));
+
+			FinishLevel(1, true, 3);
+			Assert.True(Open<TryCharacterPanel>());
+			int respect = GameStats.GetRespect();
+			Run("click TryCharacterPanel.TryCharacter");
+			Assert.True(GameStats.GetBoughtCharacter(trial));
+			Assert.Equal(respect - GameInfoParser.instance.GetCharacterPrice(trial), GameStats.GetRespect());
+			Assert.Equal(trial, GameStats.GetCharacter());
+			Assert.False(Open<TryCharacterPanel>());
+		}
+
+		[Fact]
+		public void DecliningTheTrialPlaysTheLevelWithTheOwnCharacter()
+		{
+			Boot();
+			GameStats.tryGame = GameInfoParser.instance.CurrentNumberOfGame() - 1;
+			FinishLevel(0, true, 3);
+			Run("click ResultPanel.ResumeGame");
+			Assert.True(Open<TryCharacterPanel>());
+			Run("escape");
+			Assert.True(Open<LoadingPanel>() && !Open<TryCharacterPanel>());
+			Assert.Equal(0, GameStats.GetCharacter());
+			Assert.Equal(0, GameStats.tryGame);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void TheProfileHeaderShowsLevelExperienceVipAndAlertAndOpensTheCharacters()
+		{
+			Boot(respect: 400);
+			GameStats.SetProfileLevel(2);
+			GameStats.SetProfileExp(150);
+			GameStats.AddBoughtPurchase(GameStats.VipID);
+			PanelManager.Instance.OpenCooperativePanel(typeof(OptionsPanel), PanelPosition.Last);
+			PanelManager.Instance.ClosePanel(typeof(OptionsPanel));
+			Assert.Equal("2", TextOf<MenuPanel>("profileLevel"));
+			Assert.Equal("150/" + GameInfoParser.instance.TotalExperience(2), TextOf<MenuPanel>("profileExp"));
+			Assert.True(Shown<MenuPanel>("vip") && Shown<MenuPanel>("alert"));
+			Run("click TapButton.Press profileButton");
+			Assert.True(Open<CharacterPanel>());
+		}
+	}
+}
