@@ -75,6 +75,7 @@ namespace Host
 			UiMenu.Setup(root.transform);
 			UiShop.Setup(root.transform);
 			UiResults.Setup(root.transform);
+			UiGame.Setup(root.transform);
 			Blanks.DropReplaced();
 			root.AddComponent<PanelManager>();
 		}
