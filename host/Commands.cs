@@ -1,4 +1,4 @@
-// The host's typed commands: look, click, escape, input, press, release, wait, quit (README).
+// The host's typed commands: look, click, tap, slide, escape, input, press, release, wait, quit (README).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -37,6 +37,8 @@ namespace Host
 				case "input": Luminosity.IO.InputHostHook.SetAxis(parts[1], float.Parse(parts[2], CultureInfo.InvariantCulture)); break;
 				case "press": Luminosity.IO.InputHostHook.Press(parts[1]); break;
 				case "release": Luminosity.IO.InputHostHook.Release(parts[1]); break;
+				case "tap": Tap(parts[1], parts.Length > 2 ? int.Parse(parts[2]) : 1); EngineHook.Frame(); break;
+				case "slide": Slide(parts[1], float.Parse(parts[2], CultureInfo.InvariantCulture)); EngineHook.Frame(); break;
 				case "escape": PanelManager.Instance.Escape(); EngineHook.Frame(); break;
 				case "wait": EngineHook.Run(float.Parse(parts[1], CultureInfo.InvariantCulture)); break;
 				case "quit": Quit(); break;
@@ -106,6 +108,32 @@ namespace Host
 			}
 			object[] args = arg == null ? null : new[] { Convert(arg, method.GetParameters()[0].ParameterType) };
 			method.Invoke(component, args);
+		}
+
+		/// <summary>A tap on the n-th active button of that name on screen (top panel first), as the player does on a
+		/// button that the scene wires to a private method or to a pool element.</summary>
+		public void Tap(string name, int number)
+		{
+			List<Button> buttons = OnScreen<Button>().Where(b => b.enabled && b.gameObject.name == name).ToList();
+			if (number < 1 || number > buttons.Count)
+				output.WriteLine("no button " + name + " " + number + " on screen");
+			else
+				buttons[number - 1].onClick.Invoke();
+		}
+
+		/// <summary>Drags the slider of that name on screen to the value.</summary>
+		public void Slide(string name, float value)
+		{
+			Slider slider = OnScreen<Slider>().FirstOrDefault(s => s.gameObject.name == name);
+			if (slider == null)
+				output.WriteLine("no slider " + name + " on screen");
+			else
+				slider.value = value;
+		}
+
+		static IEnumerable<T> OnScreen<T>() where T : Component
+		{
+			return PanelManager.Instance.OpenPanels.Reverse().SelectMany(p => p.GetComponentsInChildren<T>());
 		}
 
 		static object Convert(string value, Type type)

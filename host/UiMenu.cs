@@ -19,8 +19,6 @@ namespace Host
 			EngineHook.RegisterPrefab("ModeBar", ModeBar);
 			EngineHook.RegisterPrefab("LevelBar", LevelBar);
 			EngineHook.RegisterPrefab("StageBar", StageBar);
-			if (root.GetComponent<Tap>() == null)
-				root.gameObject.AddComponent<Tap>();
 
 			Menu(Panel<MenuPanel>(root), info.locationsInfo.Select(l => l.name).ToList());
 			Stage(Panel<StagePanel>(root));
@@ -357,35 +355,6 @@ namespace Host
 				s.text.text = s.slider.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
 			if (respect != null)
 				respect.text = GameStats.GetRespect().ToString();
-		}
-	}
-
-	/// <summary>Taps for the typed commands where several buttons share a name (one per mission or level bar):
-	/// `click Tap.Press levelButton 2` taps the second active button of that name on screen, in `look` order;
-	/// `click Tap.Slide musicSlider 0.3` drags a slider on screen to that value.</summary>
-	public class Tap : MonoBehaviour
-	{
-		public void Press(string nameAndNumber)
-		{
-			string[] parts = nameAndNumber.Split(' ');
-			int number = parts.Length > 1 ? int.Parse(parts[1]) : 1;
-			List<Button> buttons = PanelManager.Instance.OpenPanels.Reverse()
-				.SelectMany(p => p.GetComponentsInChildren<Button>()).Where(b => b.enabled && b.gameObject.name == parts[0]).ToList();
-			if (number < 1 || number > buttons.Count)
-				Debug.Log("no button " + nameAndNumber + " on screen");
-			else
-				buttons[number - 1].onClick.Invoke();
-		}
-
-		public void Slide(string nameAndValue)
-		{
-			string[] parts = nameAndValue.Split(' ');
-			Slider slider = PanelManager.Instance.OpenPanels.Reverse()
-				.SelectMany(p => p.GetComponentsInChildren<Slider>()).FirstOrDefault(s => s.gameObject.name == parts[0]);
-			if (slider == null)
-				Debug.Log("no slider " + parts[0] + " on screen");
-			else
-				slider.value = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -18,8 +18,6 @@ namespace Host
 			EngineHook.RegisterPrefab("DataInfoBar", () => Bar<DataInfoPanel>("DataInfoBar"));
 			EngineHook.RegisterPrefab("RespectBonusUp", () => Named(Bar<RespectBonusUpInfoPanel>("RespectBonusUp"), "upReel"));
 			EngineHook.RegisterPrefab("RespectBonusDown", () => Named(Bar<RespectBonusDownInfoPanel>("RespectBonusDown"), "downReel"));
-			if (root.GetComponent<TapButton>() == null)
-				root.gameObject.AddComponent<TapButton>();
 
 			Character(Panel<CharacterPanel>(root), info.characterInfo.Count);
 			Customize(Panel<CustomizePanel>(root), info.skinInfo.GroupBy(s => s.characterType).Max(g => g.Count()));
@@ -246,25 +244,6 @@ namespace Host
 					return f;
 			}
 			throw new System.MissingFieldException(target.GetType().Name + "." + field);
-		}
-	}
-
-	/// <summary>A tap on a named button of the screen: `click TapButton.Press name` runs the button's onClick,
-	/// for the buttons the panels wire in code to private methods (the top open panel's active button first).</summary>
-	public class TapButton : MonoBehaviour
-	{
-		public void Press(string name)
-		{
-			foreach (Panel panel in PanelManager.Instance.OpenPanels.Reverse())
-			{
-				Button button = panel.GetComponentsInChildren<Button>().FirstOrDefault(b => b.gameObject.name == name && b.enabled);
-				if (button != null)
-				{
-					button.onClick.Invoke();
-					return;
-				}
-			}
-			Debug.Log("no button " + name + " on screen");
 		}
 	}
 }

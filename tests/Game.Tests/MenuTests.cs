@@ -66,7 +66,7 @@ namespace Game.Tests
 		public void LocationButtonsSelectShowTheStateAndASecondTapGoesOnOrAsksForVip()
 		{
 			StartInMenu(",\"Location1Stage0Level1Available\":1");
-			commands.Run("click Tap.Press location2");
+			commands.Run("tap location2");
 			Assert.Equal(2, GameStats.GetSelectLocation());
 			Assert.Equal(0, GameStats.GetLocation());
 			string look = Look();
@@ -74,18 +74,18 @@ namespace Game.Tests
 			Has("vipPrice:", look);
 			Assert.DoesNotContain("startButtonName", look);
 
-			commands.Run("click Tap.Press location2");
+			commands.Run("tap location2");
 			EngineHook.Run(6f);
 			Assert.False(Open(typeof(WaitingPanel)));
 			Assert.Equal(0, GameStats.GetBoughtPurchase(GameStats.VipID));
 			PanelManager.Instance.ClosePanel(typeof(NoInternetPanel));
 
-			commands.Run("click Tap.Press location1");
+			commands.Run("tap location1");
 			Assert.Equal(1, GameStats.GetLocation());
 			look = Look();
 			Has("locationName: Harbor", look);
 			Has("startButtonName: START", look);
-			commands.Run("click Tap.Press location1");
+			commands.Run("tap location1");
 			Assert.True(Open(typeof(StagePanel)));
 			Has("priceRespect: respect 1 500", Look());
 		}
@@ -100,7 +100,7 @@ namespace Game.Tests
 			StartInMenu(",\"Location0Stage0Level1Available\":1,\"PayScores\":600");
 			commands.Run("click MenuPanel.OpenStageScreen");
 			Assert.True(Open(typeof(StagePanel)));
-			commands.Run("click Tap.Press levelButton 8");
+			commands.Run("tap levelButton 8");
 			EngineHook.Run(0.2f);
 			Assert.Equal(1, GameStats.GetSelectLevel(0));
 			string look = Look();
@@ -110,17 +110,17 @@ namespace Game.Tests
 			commands.Run("click StagePanel.UnSelectLevel");
 			Has("locationName: DOWNTOWN", Look());
 
-			commands.Run("click Tap.Press unlockButton 2");
+			commands.Run("tap unlockButton 2");
 			Assert.True(GameStats.GetBoughtStage(0, 1));
 			Assert.Equal(100, GameStats.GetRespect());
 			Has("respect: 100", Look());
-			commands.Run("click Tap.Press unlockButton 1");
+			commands.Run("tap unlockButton 1");
 			Assert.False(GameStats.GetBoughtStage(0, 2));
 			Assert.True(Open(typeof(ShopPanel)) || Open(typeof(NoInternetPanel)));
 			PanelManager.Instance.ClosePanel(typeof(ShopPanel));
 			PanelManager.Instance.ClosePanel(typeof(NoInternetPanel));
 
-			commands.Run("click Tap.Press levelButton 5");
+			commands.Run("tap levelButton 5");
 			Has("lockedLevelName: CHECKPOINT RUN", Look());
 			commands.Run("click StagePanel.CallReward");
 			EngineHook.Run(1f);
@@ -156,11 +156,11 @@ namespace Game.Tests
 			Transform options = PanelManager.Instance.GetPanel(typeof(OptionsPanel)).transform;
 			Assert.Equal(GccParser.Instance.OffersVersion ?? "", options.Find("configVersion").GetComponent<UnityEngine.UI.Text>().text);
 
-			commands.Run("click Tap.Slide musicSlider 0.3");
+			commands.Run("slide musicSlider 0.3");
 			Assert.Equal(0.3f, GameStats.GetMusicVolume(), 3);
 			AudioSource music = (AudioSource)typeof(AudioManager).GetField("musicSource", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(AudioManager.Instance);
 			Assert.Equal(0.3f, music.volume, 3);
-			commands.Run("click Tap.Slide sensitivityXSlider 0.8");
+			commands.Run("slide sensitivityXSlider 0.8");
 			Assert.Equal(0.8f, GameStats.GetSensitivityXVolume(), 3);
 
 			commands.Run("click OptionsPanel.OpenURL");

@@ -1,7 +1,8 @@
 // Issue 4: remote settings, internet check, consent and tutorial hints, through the game's own code as the host
 // boots it, with the config server stand-in started in-process on the port that app_config.json names, and down.
 // The GCC start-up state is static in src (GCCStaticData.one_call, update_version, listProvider,
-// GCCconfigsHandler.balancer_config); each test resets it (public fields, set directly) as a new launch has it.
+// GCCconfigsHandler.balancer_config): NewLaunch sets it (public fields, no reflection needed) as a new launch has it,
+// before and after each test and wherever a test relaunches GCCConfigs without a new GameHost.Start.
 using System;
 using System.IO;
 using System.Linq;

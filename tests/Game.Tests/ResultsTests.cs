@@ -140,7 +140,7 @@ namespace Game.Tests
 			EngineHook.Run(3f);
 			Assert.Equal("+" + respect, TextOf<ResultPanel>("respectGained"));
 
-			Run("click TapButton.Press nextButton");
+			Run("tap nextButton");
 			Assert.Equal(2, GameStats.GetLevel(0));
 			Assert.False(GameStats.inMenu);
 			Assert.True(Open<LoadingPanel>() && !Open<ResultPanel>());
@@ -160,7 +160,7 @@ namespace Game.Tests
 			Run("click ResultPanel.OpenSettingsScreen");
 			Assert.True(Open<OptionsPanel>() && Open<ResultPanel>());
 			PanelManager.Instance.ClosePanel(typeof(OptionsPanel));
-			Run("click TapButton.Press retryButton");
+			Run("tap retryButton");
 			Assert.True(Open<LoadingPanel>());
 			Assert.False(GameStats.inMenu);
 			Assert.Equal(1, GameStats.GetLevel(0));
@@ -177,7 +177,7 @@ namespace Game.Tests
 			FinishLevel(1, true, 3);
 			int respect = GameStats.GetRespect();
 			int exp = GameStats.GetProfileExp();
-			Run("click TapButton.Press doubleRewardButton");
+			Run("tap doubleRewardButton");
 			Until(() => GameStats.GetRespect() == 2 * respect);
 			Assert.Equal(2 * exp, GameStats.GetProfileExp());
 			Assert.False(Shown<ResultPanel>("doubleRewardButton"));
@@ -206,9 +206,9 @@ namespace Game.Tests
 			Assert.Contains(up, new[] { 10, 25, 50, 100 });
 			Assert.Contains(down, new[] { 1, 2, 3 });
 			Assert.Equal("+" + up * down, TextOf<BonusWinPanel>("prize"));
-			Run("click TapButton.Press collectButton");
+			Run("tap collectButton");
 			Assert.Equal(100 + up * down, GameStats.GetRespect());
-			Run("click TapButton.Press collectButton");
+			Run("tap collectButton");
 			EngineHook.Run(2f);
 			Assert.Equal(100 + up * down, GameStats.GetRespect());
 			Assert.False(Open<BonusPanel>() || Open<BonusWinPanel>());
@@ -224,14 +224,14 @@ namespace Game.Tests
 			DataInfoPanel speed = Panel<CharacterPanel>().GetComponentsInChildren<DataInfoPanel>().First();
 			Assert.Equal("2/10", speed.textProgress.text);
 			Assert.True(speed.progressGreen.fillAmount > speed.progress.fillAmount && speed.progressRed.fillAmount == 0f);
-			Run("click TapButton.Press mainButton");
+			Run("tap mainButton");
 			Assert.True(Open<ShopPanel>() || Open<NoInternetPanel>());
 			Assert.False(GameStats.GetBoughtCharacter(2));
 			PanelManager.Instance.ClosePanel(typeof(ShopPanel));
 			PanelManager.Instance.ClosePanel(typeof(NoInternetPanel));
 
 			Run("click CharacterPanel.SetPage 1");
-			Run("click TapButton.Press mainButton");
+			Run("tap mainButton");
 			Assert.True(GameStats.GetBoughtCharacter(1));
 			Assert.Equal(1, GameStats.GetCharacter());
 			Assert.Equal(100, GameStats.GetRespect());
@@ -239,9 +239,9 @@ namespace Game.Tests
 			speed = Panel<CharacterPanel>().GetComponentsInChildren<DataInfoPanel>().First();
 			Assert.True(speed.progressRed.fillAmount > speed.progress.fillAmount && speed.progressGreen.fillAmount == 0f);
 			Assert.Equal(3, Panel<CharacterPanel>().GetComponentsInChildren<DataInfoPanel>().Length);
-			Run("click TapButton.Press portrait0");
+			Run("tap portrait0");
 			Assert.Equal(0, GameStats.GetCharacter());
-			Run("click TapButton.Press mainButton");
+			Run("tap mainButton");
 			Assert.True(Open<LoadingPanel>() && !GameStats.inMenu);
 		}
 
@@ -250,31 +250,31 @@ namespace Game.Tests
 		{
 			Boot(respect: 500);
 			PanelManager.Instance.OpenPanel(typeof(CustomizePanel), PanelPosition.Last);
-			Run("click TapButton.Press skin2");
+			Run("tap skin2");
 			Assert.Equal(2, GameStats.GetSelectSkin(0));
 			Assert.Equal(0, GameStats.GetSkin(0));
-			Run("click TapButton.Press mainButton");
+			Run("tap mainButton");
 			Assert.True(Open<ShopPanel>() || Open<NoInternetPanel>());
 			Assert.False(GameStats.GetBoughtSkin(0, 2));
 			PanelManager.Instance.ClosePanel(typeof(ShopPanel));
 			PanelManager.Instance.ClosePanel(typeof(NoInternetPanel));
 
-			Run("click TapButton.Press skin1");
-			Run("click TapButton.Press mainButton");
+			Run("tap skin1");
+			Run("tap mainButton");
 			Assert.True(GameStats.GetBoughtSkin(0, 1));
 			Assert.Equal(1, GameStats.GetSkin(0));
 			Assert.Equal(100, GameStats.GetRespect());
-			Run("click TapButton.Press skin0");
-			Run("click TapButton.Press skin0");
+			Run("tap skin0");
+			Run("tap skin0");
 			Assert.Equal(0, GameStats.GetSkin(0));
-			Run("click TapButton.Press skin1");
-			Run("click TapButton.Press skin1");
+			Run("tap skin1");
+			Run("tap skin1");
 			Assert.Equal(1, GameStats.GetSkin(0));
 			Run("escape");
 			Assert.True(Open<CharacterPanel>());
 
 			Run("click CharacterPanel.OpenCustomizeScreen");
-			Run("click TapButton.Press mainButton");
+			Run("tap mainButton");
 			Assert.True(Open<LoadingPanel>());
 			Func<PutOnClothes> player = () => EngineHook.AllObjects.Select(go => go.GetComponent<PutOnClothes>()).FirstOrDefault(c => c != null && c.gameObject.tag == "Player");
 			Until(() => player() != null);
@@ -334,7 +334,7 @@ namespace Game.Tests
 			Assert.Equal("2", TextOf<MenuPanel>("profileLevel"));
 			Assert.Equal("150/" + GameInfoParser.instance.TotalExperience(2), TextOf<MenuPanel>("profileExp"));
 			Assert.True(Shown<MenuPanel>("vip") && Shown<MenuPanel>("alert"));
-			Run("click TapButton.Press profileButton");
+			Run("tap profileButton");
 			Assert.True(Open<CharacterPanel>());
 		}
 	}
