@@ -9,6 +9,8 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 
+using static Host.Inspector;
+
 namespace Host
 {
 	public static class UiMenu
@@ -228,27 +230,6 @@ namespace Host
 			return stars;
 		}
 
-		/// <summary>Fills the unassigned object references of an inspector block (a [Serializable] class) with
-		/// children of the panel named after the fields (Blanks leaves them unset: a block is not a component).</summary>
-		static T Parts<T>(T block, Transform parent)
-		{
-			foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
-			{
-				if (!typeof(Object).IsAssignableFrom(f.FieldType) || (Object)f.GetValue(block) != null)
-					continue;
-				GameObject go = EngineHook.CreateUI(f.Name, parent);
-				if (f.FieldType == typeof(GameObject))
-					f.SetValue(block, go);
-				else
-				{
-					Component c = go.AddComponent(f.FieldType);
-					Blanks.Fill(c);
-					f.SetValue(block, c);
-				}
-			}
-			return block;
-		}
-
 		/// <summary>Moves a part under another object of the screen (as the scene nests it).</summary>
 		static T Under<T>(T part, GameObject parent) where T : Component
 		{
@@ -259,46 +240,6 @@ namespace Host
 		{
 			part.transform.SetParent(parent, false);
 			return part;
-		}
-
-		static Button Button(Transform parent, string name, UnityAction action)
-		{
-			Button button = EngineHook.CreateUI(name, parent).AddComponent<Button>();
-			button.onClick.AddListener(action);
-			return button;
-		}
-
-		/// <summary>A marker object shows in `look` through a text of its own.</summary>
-		static GameObject Label(GameObject sign, string text)
-		{
-			(sign.GetComponent<Text>() ?? sign.AddComponent<Text>()).text = text;
-			return sign;
-		}
-
-		static T Panel<T>(Transform root) where T : Component
-		{
-			return root.Find(typeof(T).Name).GetComponent<T>();
-		}
-
-		static T Get<T>(object target, string field)
-		{
-			return (T)Field(target, field).GetValue(target);
-		}
-
-		static void Set(object target, string field, object value)
-		{
-			Field(target, field).SetValue(target, value);
-		}
-
-		static FieldInfo Field(object target, string field)
-		{
-			for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (f != null)
-					return f;
-			}
-			throw new System.MissingFieldException(target.GetType().Name + "." + field);
 		}
 	}
 

@@ -5,6 +5,8 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
+using static Host.Inspector;
+
 namespace Host
 {
 	public static class UiShop
@@ -107,32 +109,6 @@ namespace Host
 			for (int i = 0; i < pages.Length; i++)
 				pages[i] = EngineHook.CreateUI("page." + names[i], panel.transform);
 			Set(panel, "Pages", pages);
-		}
-
-		static T Panel<T>(Transform root) where T : Component
-		{
-			return root.Find(typeof(T).Name).GetComponent<T>();
-		}
-
-		static T Get<T>(object target, string field)
-		{
-			return (T)Field(target, field).GetValue(target);
-		}
-
-		static void Set(object target, string field, object value)
-		{
-			Field(target, field).SetValue(target, value);
-		}
-
-		static FieldInfo Field(object target, string field)
-		{
-			for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (f != null)
-					return f;
-			}
-			throw new System.MissingFieldException(target.GetType().Name + "." + field);
 		}
 	}
 }

@@ -2,6 +2,9 @@
 // the host's scene builders, the boot scene. Tests share the engine's static state, so they run one at a time.
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Reflection;
 using Host;
 using UnityEngine;
@@ -31,6 +34,45 @@ namespace Game.Tests
 		{
 			typeof(LoadingPanel).GetField("startScene", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
 			GameStats.inMenu = false;
+		}
+
+		static string online;
+
+		/// <summary>A connectivity page on this machine, answering "ok", for the internet check.</summary>
+		public static string Online
+		{
+			get
+			{
+				if (online != null)
+					return online;
+				int port = FreePort();
+				HttpListener web = new HttpListener();
+				web.Prefixes.Add("http://127.0.0.1:" + port + "/");
+				web.Start();
+				new Thread(() =>
+				{
+					while (true)
+					{
+						HttpListenerContext c = web.GetContext();
+						byte[] body = System.Text.Encoding.UTF8.GetBytes("<html><body>ok</body></html>");
+						c.Response.OutputStream.Write(body, 0, body.Length);
+						c.Response.Close();
+					}
+				}) { IsBackground = true }.Start();
+				return online = "http://127.0.0.1:" + port + "/check_connection.html";
+			}
+		}
+
+		/// <summary>A page on this machine that nothing answers.</summary>
+		public static readonly string Offline = "http://127.0.0.1:" + FreePort() + "/check_connection.html";
+
+		static int FreePort()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			return port;
 		}
 
 		/// <summary>What the host's quit command does: saves and ends.</summary>

@@ -27,40 +27,6 @@ namespace Game.Tests
 			GameStats.tryCharacterActive = false;
 			Time.timeScale = 1f;
 		}
-		static string online;
-		static readonly string offline = "http://127.0.0.1:" + FreePort() + "/check_connection.html";
-
-		static int FreePort()
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			return port;
-		}
-
-		/// <summary>A connectivity page on this machine, answering "ok".</summary>
-		static string Online()
-		{
-			if (online != null)
-				return online;
-			int port = FreePort();
-			HttpListener web = new HttpListener();
-			web.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			web.Start();
-			new Thread(() =>
-			{
-				while (true)
-				{
-					HttpListenerContext c = web.GetContext();
-					byte[] body = System.Text.Encoding.UTF8.GetBytes("<html><body>ok</body></html>");
-					c.Response.OutputStream.Write(body, 0, body.Length);
-					c.Response.Close();
-				}
-			}) { IsBackground = true }.Start();
-			return online = "http://127.0.0.1:" + port + "/check_connection.html";
-		}
-
 		/// <summary>Starts on the menu (tutorial done) with the given respect, no offer due, no trial running.</summary>
 		static void Boot(int respect = 0, bool internet = true)
 		{
@@ -74,7 +40,7 @@ namespace Game.Tests
 			GameStats.tryCharacterActive = false;
 			GameStats.inMenu = true;
 			GameHost.Start(save, 3f);
-			InternetManager.Instance.SetURL(internet ? Online() : offline);
+			InternetManager.Instance.SetURL(internet ? GameHost.Online : GameHost.Offline);
 		}
 
 		void Run(string line)

@@ -17,32 +17,9 @@ namespace Game.Tests
 {
 	public class ShopTests : IDisposable
 	{
-		static readonly string online = Serve();
-		const string offline = "http://127.0.0.1:9/check_connection.html";
+		static readonly string online = GameHost.Online;
+		static readonly string offline = GameHost.Offline;
 		readonly StringWriter output = new StringWriter();
-
-		/// <summary>A connectivity page of the test's own (the server stand-in's part), on a free loopback port.</summary>
-		static string Serve()
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			HttpListener web = new HttpListener();
-			web.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			web.Start();
-			new Thread(() =>
-			{
-				while (true)
-				{
-					HttpListenerContext c = web.GetContext();
-					byte[] body = System.Text.Encoding.UTF8.GetBytes("<html><body>ok</body></html>");
-					c.Response.OutputStream.Write(body, 0, body.Length);
-					c.Response.Close();
-				}
-			}) { IsBackground = true }.Start();
-			return "http://127.0.0.1:" + port + "/check_connection.html";
-		}
 
 		/// <summary>Starts on the menu (tutorial done), with no offer due yet and the ad SDK's run flag cleared.</summary>
 		static string Boot(string save = null, bool internet = true)
