@@ -144,6 +144,12 @@ namespace Host
 			controller.roundGridAbility = Ability<RoundGridAbility>(root, observer);
 
 			BaseAnimation jump = Move(root, observer, "Jump", 0);
+			jump.hasAction = true;
+			jump.action = ActionEvents.Actions.JumpOnTheSpot;
+			// The rival's ObjectDetector scans only for the player, so no move that needs an obstacle fits it;
+			// its jump (AIController jumps within 1.5 m of a face) carries it over the box and onto the wall.
+			if (root.tag == "Enemy")
+				jump.velocity = new Vector3(0f, 7f, 3.5f);
 			BaseAnimation vault = Move(root, observer, "Vault", 2);
 			vault.needObstacle = true;
 			vault.height = new Vector2(0.3f, 1.5f);

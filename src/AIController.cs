@@ -1,6 +1,6 @@
 // The game's own AIController (missing from the sources), written from PlayerController's calls: the
 // rival's input. GetSpeed gives a forward input drawn from the level's EnemyBehaviour speed range (drawn
-// again every few seconds); GetJump is true when its detectors see a gap or an obstacle ahead; GetCrouch
+// again every few seconds); GetJump is true when its detectors see a gap or a ray sees an obstacle ahead; GetCrouch
 // when its crouch detector sees something at head height. PlayerController gives the rival no turning
 // input, so the AI turns it toward the nearest active checkpoint itself.
 using UnityEngine;
@@ -12,6 +12,8 @@ public class AIController : MonoBehaviour
     public float turnSpeed = 180f;
     [Tooltip("Seconds between two speed draws")]
     public float changeSpeedTime = 3f;
+    [Tooltip("Metres ahead within which an obstacle makes the rival jump")]
+    public float jumpReach = 1.5f;
 
     private EnemyBehaviour enemyBehaviour;
     private float currentSpeed;
@@ -71,9 +73,10 @@ public class AIController : MonoBehaviour
         {
             return true;
         }
-        // Anything in front within the wall detector's reach.
-        playerObjectObserver.wallDetector.Check();
-        return playerObjectObserver.wallDetector.TopHeight > 0;
+        // Anything in front, low boxes too, within jumpReach (its ObjectDetector scans only for the player,
+        // and the wall detector gives up on faces lower than about half its rays).
+        Transform body = playerObjectObserver.character.transform;
+        return Physics.Raycast(body.position + Vector3.up * 0.3f, body.forward, jumpReach, playerObjectObserver.wallDetector.targetLayers);
     }
 
     public bool GetCrouch()

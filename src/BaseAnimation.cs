@@ -45,6 +45,11 @@ public class BaseAnimation : MonoBehaviour
     private int indexCurrentSelectAnimation;
     private bool isPlaying;
     private bool isActiveCheckerAnimationState;
+    /// <summary>
+    /// Forward speed a lift over an obstacle keeps while the move plays (a body stopped against the
+    /// obstacle's face would otherwise only go up and down again).
+    /// </summary>
+    private float keepForward;
 
     public int Priority
     {
@@ -124,6 +129,7 @@ public class BaseAnimation : MonoBehaviour
             planar = character.transform.forward * forward;
         }
         character.rb.velocity = planar + character.transform.right * velocity.x + Vector3.up * up;
+        keepForward = liftOverObstacle ? forward : 0f;
         if (!Mathf.Approximately(capsuleScale, 1f))
         {
             character.ScaleCapsule(capsuleScale);
@@ -147,6 +153,12 @@ public class BaseAnimation : MonoBehaviour
         {
             return;
         }
+        Rigidbody rb = playerObjectObserver.character.rb;
+        Vector3 ahead = playerObjectObserver.character.transform.forward;
+        if (keepForward > 0 && Vector3.Dot(new Vector3(rb.velocity.x, 0, rb.velocity.z), ahead) < keepForward)
+        {
+            rb.velocity = ahead * keepForward + Vector3.up * rb.velocity.y;
+        }
         // Like StateController: the move ends once its state was fully entered and then left.
         Animator animator = playerObjectObserver.characterAnimator;
         bool isStateTarget = animator.GetCurrentAnimatorStateInfo(0).IsName(baseAnimations.animatorLayerName + "." + baseAnimations.animatorStateName) &&
@@ -159,6 +171,7 @@ public class BaseAnimation : MonoBehaviour
         {
             isActiveCheckerAnimationState = false;
             isPlaying = false;
+            keepForward = 0f;
             if (!Mathf.Approximately(capsuleScale, 1f))
             {
                 playerObjectObserver.character.ScaleCapsule(1f);

@@ -40,6 +40,13 @@ public class ClimbingAbility : MonoBehaviour
             playerObjectObserver.wallDetector.Check();
             ledge = character.transform.position + Vector3.up * Mathf.Max(playerObjectObserver.wallDetector.TopHeight, 0) +
                     character.transform.forward * ledgeDepth;
+            // Its rays climb in steps, so the face's top is up to a step above the last ray that hit:
+            // the ledge is where a ray down onto the top lands.
+            RaycastHit top;
+            if (Physics.Raycast(ledge + Vector3.up * 0.5f, Vector3.down, out top, 1f, playerObjectObserver.wallDetector.targetLayers))
+            {
+                ledge.y = top.point.y;
+            }
             climbedUp = false;
             character.ChangeState(CharacterState.States.Climb);
             character.rb.useGravity = false;

@@ -775,7 +775,7 @@ public class GamePanel : Panel
     /// </summary>
     private void TimerUpdate()
     {
-        if (ready && currentTimerSettings.active)
+        if (ready && currentTimerSettings.active && !PanelManager.Instance.IsActivePanel(typeof(AddTimePanel)))
         {
             // The countdown starts only after the start sequence has ended (EndStartGameEvent) and
             // the player first presses jump or crouch or pushes forward. Until then the shown time
