@@ -60,6 +60,8 @@ namespace Host
 			BuildStates(root, observer);
 			BuildCameraLink(root);
 			BuildClothes(root);
+			if (!enemy)
+				BuildCompass(root);
 			if (enemy)
 			{
 				AIController ai = root.AddComponent<AIController>();
@@ -210,6 +212,18 @@ namespace Host
 			cam.orthographic = true;
 			cam.orthographicSize = 20f;
 			link.miniMapCam = cam;
+		}
+
+		/// <summary>The compass arrow over the player's head (its target is the level's to hand on), and a chase view
+		/// that follows the character.</summary>
+		static void BuildCompass(GameObject root)
+		{
+			lookat compass = Child(root, "Compass", new Vector3(0f, 2.4f, 0f)).gameObject.AddComponent<lookat>();
+			Set(compass, "arrowMaterial", new Material { name = "Arrow" });
+			FollowCharacter chase = Child(root, "ChaseView", Vector3.zero).gameObject.AddComponent<FollowCharacter>();
+			Set(chase, "target", root.transform);
+			Set(chase, "rotationDamping", 3f);
+			Set(chase, "heightDamping", 2f);
 		}
 
 		/// <summary>The skinned body PutOnClothes dresses, and the sneakers SneakersEffect shows once bought.</summary>

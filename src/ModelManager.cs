@@ -121,6 +121,7 @@ public class ModelManager : MonoBehaviour
             }
         }
 
+        PointCompass();
         isInit = true;
         if (GenerateEvent != null) GenerateEvent();
     }
@@ -181,6 +182,19 @@ public class ModelManager : MonoBehaviour
         if (RemoveCheckPointTranformEvent != null) RemoveCheckPointTranformEvent(point.transform);
         CheckPoint next = ActivateNext();
         if (next != null && AddCheckPointTranformEvent != null) AddCheckPointTranformEvent(next.transform);
+        PointCompass();
+    }
+
+    /// <summary>
+    /// Hands the player's compass arrow the first active checkpoint; with none left it fades out, and a level
+    /// without checkpoints has no compass.
+    /// </summary>
+    private void PointCompass()
+    {
+        lookat compass = player.GetComponentInChildren<lookat>(true);
+        if (compass == null) return;
+        compass.obj = active.Count > 0 ? active[0].transform : null;
+        if (!levelInfo.pointSettings.active) compass.gameObject.SetActive(false);
     }
 
     public List<Transform> activeCheckPoints()

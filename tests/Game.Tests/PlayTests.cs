@@ -364,10 +364,12 @@ namespace Game.Tests
 			Assert.NotEqual(a, body.m_FollowOffset);
 			Assert.InRange(new Vector2(body.m_FollowOffset.x, body.m_FollowOffset.z).magnitude, 3f, 4.1f);
 
-			FollowCharacter follow = new GameObject("follow").AddComponent<FollowCharacter>();
-			Inspector.Set(follow, "target", Player);
-			Run("wait 0.1");
-			Assert.InRange(Vector3.Distance(follow.transform.position, Player.position), 9.9f, 12f);
+			Transform chase = Player.Find("ChaseView");
+			Assert.InRange(Vector3.Distance(chase.position, Player.position), 9.9f, 12f);
+			lookat compass = Player.GetComponentInChildren<lookat>();
+			Assert.Same(ModelManager.instance.activeCheckPoints()[0], compass.obj);
+			Vector3 aim = compass.obj.position - compass.transform.position;
+			Assert.True(Vector3.Angle(compass.transform.forward, new Vector3(aim.x, 0f, aim.z)) < 30f);
 		}
 
 		[Fact]
