@@ -1,6 +1,5 @@
 // The inspector values that the level UI gives its panels: the map markers that GamePanel and BigMapGenerator
-// take from their pools, and the extra-time offer's buttons.
-using System.Reflection;
+// take from their pools, and the extra-time offer's sub-panel.
 using UnityEngine;
 using UnityEngine.UI;
 using UIManager;
@@ -12,7 +11,7 @@ namespace Host
 		public static void Setup(Transform root)
 		{
 			GamePanel game = root.GetComponentInChildren<GamePanel>(true);
-			object miniMap = typeof(GamePanel).GetField("miniMapPanelInfo", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(game);
+			object miniMap = Inspector.Get<object>(game, "miniMapPanelInfo");
 			foreach (string field in new[] { "targetPointPrefab", "enemyPointPrefab" })
 				miniMap.GetType().GetField(field).SetValue(miniMap, Marker(field, root));
 			AddTime(root.GetComponentInChildren<AddTimePanel>(true));
@@ -21,16 +20,10 @@ namespace Host
 				bigMap.mapPanelInfo.targetPointPrefab = Marker("bigMapTargetPoint", root);
 		}
 
-		/// <summary>The extra-time offer's buttons: take (a rewarded ad; once it is watched the level's extra time
-		/// is added and the offer closes) and close (declines).</summary>
+		/// <summary>The extra-time offer holds the game's AddTimeSubPanel, with its reward and close buttons.</summary>
 		static void AddTime(AddTimePanel panel)
 		{
-			Inspector.Button(panel.transform, "addTimeButton", () => InterstitialManager.Instance.ShowReward("AddTimePanel", null, () =>
-			{
-				ModelManager.CallAddTimePanelEvent();
-				PanelManager.Instance.ClosePanel(typeof(AddTimePanel));
-			}));
-			Inspector.Button(panel.transform, "closeButton", panel.Close);
+			Blanks.Create<AddTimeSubPanel>("AddTimeSubPanel", panel.transform);
 		}
 
 		/// <summary>A map marker prefab: an image that its pool hands out (Employment).</summary>

@@ -287,7 +287,7 @@ namespace Game.Tests
 			Run("wait 1");
 			Assert.False(Open(typeof(ResultPanel)));
 			Assert.True(Get<bool>(Game, "ready"));
-			Run("tap addTimeButton", "wait 1");
+			Run("tap rewardButton", "wait 1");
 			Assert.False(Open(typeof(AddTimePanel)));
 			Has("addTimerText: +15 sec", Look());
 			Assert.InRange(TimeLeft, 13.5f, 14.5f);
