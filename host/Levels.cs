@@ -3,9 +3,10 @@
 // and prefabs held in the editor, built from plain boxes with their data assets from Resources.Load.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Cinemachine;
 using UnityEngine;
+
+using static Host.Inspector;
 
 namespace Host
 {
@@ -17,8 +18,6 @@ namespace Host
 		public const int LadderLayer = 9, GridLayer = 10, RoundGridLayer = 11;
 		/// <summary>Ignore Raycast: checkpoint and tutorial triggers, skipped by the detectors' rays.</summary>
 		public const int TriggerLayer = 2;
-
-		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 		// ------------------------------------------------------------------ prefabs
 
@@ -172,7 +171,7 @@ namespace Host
 		static T Ability<T>(GameObject root, PlayerObjectObserver observer) where T : Component
 		{
 			T ability = root.AddComponent<T>();
-			typeof(T).GetField("playerObjectObserver", Any).SetValue(ability, observer);
+			Set(ability, "playerObjectObserver", observer);
 			return ability;
 		}
 
@@ -374,22 +373,6 @@ namespace Host
 			go.transform.SetParent(parent.transform, false);
 			go.transform.localPosition = local;
 			return go.transform;
-		}
-
-		/// <summary>Sets a serialized field the inspector would set, private or protected ones too (searched up
-		/// the class chain).</summary>
-		static void Set(object target, string field, object value)
-		{
-			for (Type t = target.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(field, Any | BindingFlags.DeclaredOnly);
-				if (f != null)
-				{
-					f.SetValue(target, value);
-					return;
-				}
-			}
-			throw new MissingFieldException(target.GetType().Name, field);
 		}
 	}
 }

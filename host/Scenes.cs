@@ -48,8 +48,8 @@ namespace Host
 			GameObject managers = new GameObject("Managers");
 			managers.AddComponent<GDPR>();
 			managers.AddComponent<GameInfoParser>().gameInfo = Resources.Load<GameInfo>("GameInfo");
-			Fill(managers.AddComponent<GccParser>(), "information", Resources.Load<GCCInformation>("GCCInformation"));
-			Fill(managers.AddComponent<InterstitialManager>(), "adsInformation", Resources.Load<InterstitialInformation>("InterstitialInformation"));
+			Inspector.Set(managers.AddComponent<GccParser>(), "information", Resources.Load<GCCInformation>("GCCInformation"));
+			Inspector.Set(managers.AddComponent<InterstitialManager>(), "adsInformation", Resources.Load<InterstitialInformation>("InterstitialInformation"));
 			Blanks.Fill(managers.AddComponent<AudioManager>());
 			managers.AddComponent<CustomeSteamAchievement>();
 			managers.AddComponent<ControlllerSettings>();
@@ -91,11 +91,6 @@ namespace Host
 		static void BuildMenu()
 		{
 			BuildLoading();
-		}
-
-		static void Fill(Component component, string field, object value)
-		{
-			component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(component, value);
 		}
 	}
 

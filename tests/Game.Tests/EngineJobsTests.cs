@@ -7,22 +7,12 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Host.Inspector;
 
 namespace Game.Tests
 {
 	public class EngineJobsTests
 	{
-		static FieldInfo Field(object target, string field)
-		{
-			Type t = target.GetType();
-			while (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) == null)
-				t = t.BaseType ?? throw new MissingFieldException(target.GetType().Name, field);
-			return t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-		}
-
-		static void Set(object target, string field, object value) => Field(target, field).SetValue(target, value);
-		static T Get<T>(object target, string field) => (T)Field(target, field).GetValue(target);
-
 		// The stand-in's Screen reads GAME_SCREEN_WIDTH/HEIGHT once and caches them; a test drops the cache to vary them.
 		static void SetScreen(string width, string height)
 		{

@@ -21,8 +21,6 @@ namespace Game.Tests
 		{
 			string dir = Directory.CreateTempSubdirectory("game-save").FullName;
 			File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"ints\":{\"TutorialComplete\":1" + ints + "}}");
-			// A new process starts with LoadingPanel's first-show flag set; tests share one process.
-			typeof(LoadingPanel).GetField("startScene", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, true);
 			GameHost.Start(dir, 3f);
 			commands = new Commands(screen);
 			PanelManager.Instance.ClosePanel(typeof(FullScreenOfferPanel));

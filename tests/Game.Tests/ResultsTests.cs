@@ -38,7 +38,6 @@ namespace Game.Tests
 			GameStats.tryGame = 0;
 			GameStats.tryCharacter = 0;
 			GameStats.tryCharacterActive = false;
-			GameStats.inMenu = true;
 			GameHost.Start(save, 3f);
 			InternetManager.Instance.SetURL(internet ? GameHost.Online : GameHost.Offline);
 		}
