@@ -33,6 +33,13 @@ namespace Host
 			Fill(target, depth, target as Component);
 		}
 
+		/// <summary>Fills the unassigned serialized references of an object that is not a component (an inspector
+		/// block), with blank objects under the owner.</summary>
+		public static void Fill(object block, Component owner)
+		{
+			Fill(block, 0, owner);
+		}
+
 		static void Fill(object target, int depth, Component owner)
 		{
 			for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
