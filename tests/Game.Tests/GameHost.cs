@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Reflection;
 using Host;
+using UIManager;
 using UnityEngine;
 using Xunit;
 
@@ -73,6 +74,27 @@ namespace Game.Tests
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
 			return port;
+		}
+
+		/// <summary>Lets frames pass (and a real-time HTTP check answer) until the condition holds.</summary>
+		public static void Until(Func<bool> done)
+		{
+			for (int i = 0; i < 400 && !done(); i++)
+			{
+				EngineHook.Run(0.05f);
+				Thread.Sleep(5);
+			}
+			Assert.True(done());
+		}
+
+		public static bool Open(Type panel)
+		{
+			return PanelManager.Instance.IsActivePanel(panel);
+		}
+
+		public static void Has(string expected, string look)
+		{
+			Assert.True(look.Contains(expected), "expected \"" + expected + "\" on screen:\n" + look);
 		}
 
 		/// <summary>What the host's quit command does: saves and ends.</summary>

@@ -7,6 +7,7 @@ using UIManager;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game.Tests.GameHost;
 
 namespace Game.Tests
 {
@@ -31,16 +32,6 @@ namespace Game.Tests
 			screen.GetStringBuilder().Clear();
 			commands.Run("look");
 			return screen.ToString();
-		}
-
-		static void Has(string expected, string look)
-		{
-			Assert.True(look.Contains(expected), "expected \"" + expected + "\" on screen:\n" + look);
-		}
-
-		static bool Open(Type panel)
-		{
-			return PanelManager.Instance.IsActivePanel(panel);
 		}
 
 		[Fact]

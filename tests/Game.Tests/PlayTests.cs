@@ -13,6 +13,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameHost;
 
 namespace Game.Tests
 {
@@ -32,11 +33,6 @@ namespace Game.Tests
 			screen.GetStringBuilder().Clear();
 			commands.Run("look");
 			return screen.ToString();
-		}
-
-		static void Has(string expected, string look)
-		{
-			Assert.True(look.Contains(expected), "expected \"" + expected + "\" on screen:\n" + look);
 		}
 
 		/// <summary>A fresh save: the tutorial level with GamePanel open and control given.</summary>
@@ -92,8 +88,6 @@ namespace Game.Tests
 		static GamePanel Game { get { return (GamePanel)PanelManager.Instance.GetPanel(typeof(GamePanel)); } }
 		static T Get<T>(object target, string field) { return Inspector.Get<T>(target, field); }
 		static float TimeLeft { get { return Get<float>(Game, "currentTime"); } }
-		static bool Open(Type panel) { return PanelManager.Instance.IsActivePanel(panel); }
-
 		/// <summary>Puts the body at that spot of the running line, at rest, and lets a few frames pass.</summary>
 		static void Put(Transform body, float z, float x = 0f)
 		{

@@ -11,6 +11,7 @@ using UIManager;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.GameHost;
 
 namespace Game.Tests
 {
@@ -45,21 +46,6 @@ namespace Game.Tests
 		void Run(string line)
 		{
 			new Commands(output).Run(line);
-		}
-
-		static void Until(Func<bool> done)
-		{
-			for (int i = 0; i < 400 && !done(); i++)
-			{
-				EngineHook.Run(0.05f);
-				Thread.Sleep(5);
-			}
-			Assert.True(done());
-		}
-
-		static bool Open<T>() where T : Panel
-		{
-			return PanelManager.Instance.IsActivePanel(typeof(T));
 		}
 
 		static T Panel<T>() where T : Panel
@@ -108,7 +94,7 @@ namespace Game.Tests
 			Run("tap nextButton");
 			Assert.Equal(2, GameStats.GetLevel(0));
 			Assert.False(GameStats.inMenu);
-			Assert.True(Open<LoadingPanel>() && !Open<ResultPanel>());
+			Assert.True(Open(typeof(LoadingPanel)) && !Open(typeof(ResultPanel)));
 		}
 
 		[Fact]
@@ -123,16 +109,16 @@ namespace Game.Tests
 			Assert.False(GameStats.GetAvailableLevel(0, 0, 2));
 
 			Run("click ResultPanel.OpenSettingsScreen");
-			Assert.True(Open<OptionsPanel>() && Open<ResultPanel>());
+			Assert.True(Open(typeof(OptionsPanel)) && Open(typeof(ResultPanel)));
 			PanelManager.Instance.ClosePanel(typeof(OptionsPanel));
 			Run("tap retryButton");
-			Assert.True(Open<LoadingPanel>());
+			Assert.True(Open(typeof(LoadingPanel)));
 			Assert.False(GameStats.inMenu);
 			Assert.Equal(1, GameStats.GetLevel(0));
 
 			FinishLevel(1, false, 0);
 			Run("escape");
-			Assert.True(GameStats.inMenu && Open<LoadingPanel>());
+			Assert.True(GameStats.inMenu && Open(typeof(LoadingPanel)));
 		}
 
 		[Fact]
@@ -153,7 +139,7 @@ namespace Game.Tests
 			FinishLevel(1, true, 3);
 			respect = GameStats.GetRespect();
 			Run("click ResultPanel.CallReward");
-			Until(() => Open<NoInternetPanel>());
+			Until(() => Open(typeof(NoInternetPanel)));
 			EngineHook.Run(2f);
 			Assert.Equal(respect, GameStats.GetRespect());
 		}
@@ -163,10 +149,10 @@ namespace Game.Tests
 		{
 			Boot(respect: 100);
 			Run("click MenuPanel.OpenRouletteScreen");
-			Until(() => Open<BonusPanel>());
+			Until(() => Open(typeof(BonusPanel)));
 			Run("click BonusPanel.Activate");
 			Assert.False(Shown<BonusPanel>("rouletteButton"));
-			Until(() => Open<BonusWinPanel>());
+			Until(() => Open(typeof(BonusWinPanel)));
 			int up = GameStats.currentBonusUpSettings.value, down = GameStats.currentBonusDownSettings.value;
 			Assert.Contains(up, new[] { 10, 25, 50, 100 });
 			Assert.Contains(down, new[] { 1, 2, 3 });
@@ -176,7 +162,7 @@ namespace Game.Tests
 			Run("tap collectButton");
 			EngineHook.Run(2f);
 			Assert.Equal(100 + up * down, GameStats.GetRespect());
-			Assert.False(Open<BonusPanel>() || Open<BonusWinPanel>());
+			Assert.False(Open(typeof(BonusPanel)) || Open(typeof(BonusWinPanel)));
 		}
 
 		[Fact]
@@ -190,7 +176,7 @@ namespace Game.Tests
 			Assert.Equal("2/10", speed.textProgress.text);
 			Assert.True(speed.progressGreen.fillAmount > speed.progress.fillAmount && speed.progressRed.fillAmount == 0f);
 			Run("tap mainButton");
-			Assert.True(Open<ShopPanel>() || Open<NoInternetPanel>());
+			Assert.True(Open(typeof(ShopPanel)) || Open(typeof(NoInternetPanel)));
 			Assert.False(GameStats.GetBoughtCharacter(2));
 			PanelManager.Instance.ClosePanel(typeof(ShopPanel));
 			PanelManager.Instance.ClosePanel(typeof(NoInternetPanel));
@@ -207,7 +193,7 @@ namespace Game.Tests
 			Run("tap portrait0");
 			Assert.Equal(0, GameStats.GetCharacter());
 			Run("tap mainButton");
-			Assert.True(Open<LoadingPanel>() && !GameStats.inMenu);
+			Assert.True(Open(typeof(LoadingPanel)) && !GameStats.inMenu);
 		}
 
 		[Fact]
@@ -219,7 +205,7 @@ namespace Game.Tests
 			Assert.Equal(2, GameStats.GetSelectSkin(0));
 			Assert.Equal(0, GameStats.GetSkin(0));
 			Run("tap mainButton");
-			Assert.True(Open<ShopPanel>() || Open<NoInternetPanel>());
+			Assert.True(Open(typeof(ShopPanel)) || Open(typeof(NoInternetPanel)));
 			Assert.False(GameStats.GetBoughtSkin(0, 2));
 			PanelManager.Instance.ClosePanel(typeof(ShopPanel));
 			PanelManager.Instance.ClosePanel(typeof(NoInternetPanel));
@@ -236,11 +222,11 @@ namespace Game.Tests
 			Run("tap skin1");
 			Assert.Equal(1, GameStats.GetSkin(0));
 			Run("escape");
-			Assert.True(Open<CharacterPanel>());
+			Assert.True(Open(typeof(CharacterPanel)));
 
 			Run("click CharacterPanel.OpenCustomizeScreen");
 			Run("tap mainButton");
-			Assert.True(Open<LoadingPanel>());
+			Assert.True(Open(typeof(LoadingPanel)));
 			Func<PutOnClothes> player = () => EngineHook.AllObjects.Select(go => go.GetComponent<PutOnClothes>()).FirstOrDefault(c => c != null && c.gameObject.tag == "Player");
 			Until(() => player() != null);
 			Assert.Same(GameInfoParser.instance.GetSkinMaterial(Characters.Character1, Skins.Skin2), player().meshRenderer.material);
@@ -254,22 +240,22 @@ namespace Game.Tests
 			GameStats.tryGame = turn - 1;
 			FinishLevel(0, true, 3);
 			Run("click ResultPanel.ResumeGame");
-			Assert.True(Open<TryCharacterPanel>());
+			Assert.True(Open(typeof(TryCharacterPanel)));
 			int trial = GameInfoParser.instance.NextNotBoughtCharacter();
 			Assert.Equal(GameInfoParser.instance.GetCharacterName(trial), TextOf<TryCharacterPanel>("characterName"));
 			Run("click TryCharacterPanel.TryCharacter");
-			Assert.True(Open<LoadingPanel>());
+			Assert.True(Open(typeof(LoadingPanel)));
 			Assert.Equal(trial, GameStats.GetCharacter());
 			Assert.False(GameStats.GetBoughtCharacter(trial));
 
 			FinishLevel(1, true, 3);
-			Assert.True(Open<TryCharacterPanel>());
+			Assert.True(Open(typeof(TryCharacterPanel)));
 			int respect = GameStats.GetRespect();
 			Run("click TryCharacterPanel.TryCharacter");
 			Assert.True(GameStats.GetBoughtCharacter(trial));
 			Assert.Equal(respect - GameInfoParser.instance.GetCharacterPrice(trial), GameStats.GetRespect());
 			Assert.Equal(trial, GameStats.GetCharacter());
-			Assert.False(Open<TryCharacterPanel>());
+			Assert.False(Open(typeof(TryCharacterPanel)));
 		}
 
 		[Fact]
@@ -279,9 +265,9 @@ namespace Game.Tests
 			GameStats.tryGame = GameInfoParser.instance.CurrentNumberOfGame() - 1;
 			FinishLevel(0, true, 3);
 			Run("click ResultPanel.ResumeGame");
-			Assert.True(Open<TryCharacterPanel>());
+			Assert.True(Open(typeof(TryCharacterPanel)));
 			Run("escape");
-			Assert.True(Open<LoadingPanel>() && !Open<TryCharacterPanel>());
+			Assert.True(Open(typeof(LoadingPanel)) && !Open(typeof(TryCharacterPanel)));
 			Assert.Equal(0, GameStats.GetCharacter());
 			Assert.Equal(0, GameStats.tryGame);
 			Assert.Equal(1f, Time.timeScale);
@@ -300,7 +286,7 @@ namespace Game.Tests
 			Assert.Equal("150/" + GameInfoParser.instance.TotalExperience(2), TextOf<MenuPanel>("profileExp"));
 			Assert.True(Shown<MenuPanel>("vip") && Shown<MenuPanel>("alert"));
 			Run("tap profileButton");
-			Assert.True(Open<CharacterPanel>());
+			Assert.True(Open(typeof(CharacterPanel)));
 		}
 	}
 }

@@ -12,6 +12,7 @@ using UIManager;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using static Game.Tests.GameHost;
 
 namespace Game.Tests
 {
@@ -33,7 +34,7 @@ namespace Game.Tests
 			GameStats.fullScreenFromButton = false;
 			AdsAllowed();
 			GameHost.Start(save, 3f);
-			Until(() => PanelManager.Instance != null && Open<MenuPanel>() && StoreManager.Instance.isInitialized);
+			Until(() => PanelManager.Instance != null && Open(typeof(MenuPanel)) && StoreManager.Instance.isInitialized);
 			InternetManager.Instance.SetURL(internet ? online : offline);
 			return save;
 		}
@@ -64,25 +65,9 @@ namespace Game.Tests
 			Assert.Equal("", output.ToString().Substring(before)); // "X is not on screen" says which step failed
 		}
 
-		/// <summary>Lets frames pass (and the real-time HTTP check answer) until the condition holds.</summary>
-		static void Until(Func<bool> done)
-		{
-			for (int i = 0; i < 400 && !done(); i++)
-			{
-				EngineHook.Run(0.05f);
-				Thread.Sleep(5);
-			}
-			Assert.True(done());
-		}
-
-		static bool Open<T>() where T : Panel
-		{
-			return PanelManager.Instance.IsActivePanel(typeof(T));
-		}
-
 		static bool Settled()
 		{
-			return !StoreManager.Instance.m_PurchaseInProgress && !Open<WaitingPanel>() && AMEvents.Internet.PendingChecks == 0;
+			return !StoreManager.Instance.m_PurchaseInProgress && !Open(typeof(WaitingPanel)) && AMEvents.Internet.PendingChecks == 0;
 		}
 
 		static T Entry<T>(string id) where T : ConsumableSubPanel
@@ -104,23 +89,23 @@ namespace Game.Tests
 			Boot();
 			Click("MenuPanel.OpenShopScreen");
 			var tabs = (System.Collections.Generic.List<ShopsSubPanels>)typeof(ShopPanel).GetField("shopsSubPanels", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PanelManager.Instance.GetPanel(typeof(ShopPanel)));
-			Assert.True(Open<ShopPanel>());
+			Assert.True(Open(typeof(ShopPanel)));
 			Assert.Equal(new[] { 0f, 1f }, tabs.Select(t => t.area.alpha));
 			Assert.Equal("$4.99", Entry<LargePackConsumableSubPanel>(GameStats.large_gold_packID).purchasePrice.text);
 			Assert.Equal("$9.99", Entry<OfferNonConsumableSubPanel>(GameStats.VipID).purchasePrice.text);
 			Click("ShopPanel.ActiveSubPanel 0");
 			Assert.Equal(new[] { 1f, 0f }, tabs.Select(t => t.area.alpha));
 			Click("ShopPanel.CloseShopScreen");
-			Assert.False(Open<ShopPanel>());
+			Assert.False(Open(typeof(ShopPanel)));
 			Click("MenuPanel.OpenFromLeftPanelShopScreen");
 			Assert.Equal(new[] { 1f, 0f }, tabs.Select(t => t.area.alpha));
 			PanelManager.Instance.Escape();
-			Assert.False(Open<ShopPanel>());
+			Assert.False(Open(typeof(ShopPanel)));
 
 			StoreManager.Instance.isInitialized = false;
 			Click("MenuPanel.OpenShopScreen");
-			Assert.False(Open<ShopPanel>());
-			Assert.True(Open<NoInternetPanel>());
+			Assert.False(Open(typeof(ShopPanel)));
+			Assert.True(Open(typeof(NoInternetPanel)));
 		}
 
 		[Theory]
@@ -134,7 +119,7 @@ namespace Game.Tests
 			GameStats.SetRespect(500);
 			Click("MenuPanel.OpenShopScreen");
 			Click(entry + ".TryBuy");
-			Assert.True(Open<WaitingPanel>());
+			Assert.True(Open(typeof(WaitingPanel)));
 			Until(Settled);
 			Assert.Equal("buyFail", AudioManager.Instance.LastPlayed.name);
 			Assert.Equal(500, GameStats.GetRespect());
@@ -191,7 +176,7 @@ namespace Game.Tests
 				Click(buy);
 				Until(Settled);
 				Assert.Equal(0, GameStats.GetBoughtPurchase(GameStats.VipID));
-				Assert.False(Open<StaticOfferPanel>() || Open<CarouselOfferPanel>());
+				Assert.False(Open(typeof(StaticOfferPanel)) || Open(typeof(CarouselOfferPanel)));
 			}
 			Assert.False(Owned());
 
@@ -213,14 +198,14 @@ namespace Game.Tests
 			Click("FullScreenOfferPanel.OnBuyButtonClick");
 			Until(Settled);
 			Assert.False(GameStats.BoughtBoots);
-			Assert.False(Open<FullScreenOfferPanel>()); // any in-app review event closes the offer, a refusal too
+			Assert.False(Open(typeof(FullScreenOfferPanel))); // any in-app review event closes the offer, a refusal too
 
 			Click("MenuPanel.OpenFullScreenOffer");
 			TestStore.ApproveNextPurchase();
 			Click("FullScreenOfferPanel.OnBuyButtonClick");
 			Until(Settled);
 			Assert.True(GameStats.BoughtBoots);
-			Assert.False(Open<FullScreenOfferPanel>());
+			Assert.False(Open(typeof(FullScreenOfferPanel)));
 			for (int i = 0; i < GameInfoParser.instance.GetCharacterCount(); i++)
 				Assert.Equal(10, GameStats.GetUpdateData(i, CharacterData.Speed));
 			GameObject button = (GameObject)typeof(MenuPanel).GetField("fullScreenButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PanelManager.Instance.GetPanel(typeof(MenuPanel)));
@@ -253,13 +238,13 @@ namespace Game.Tests
 			EngineHook.Run(2.5f);
 			Assert.True(cross.activeSelf);
 			Click("WelcomeOfferPanel.Close");
-			Assert.False(Open<WelcomeOfferPanel>());
+			Assert.False(Open(typeof(WelcomeOfferPanel)));
 
 			InterstitialManager.Instance.OpenStartOffer();
 			TestStore.ApproveNextPurchase();
 			Click("WelcomeOfferPanel.OnBuyButtonClick");
 			Until(Settled);
-			Assert.False(Open<WelcomeOfferPanel>());
+			Assert.False(Open(typeof(WelcomeOfferPanel)));
 			Assert.Equal(5, GameStats.GetUpdateData(0, CharacterData.Tricks));
 			Assert.True(GameStats.GetBoughtSkin(0, GameInfoParser.instance.GetSkinCount() - 1));
 			Assert.False(InterstitialManager.Instance.WelcomeOfferReady);
@@ -343,12 +328,12 @@ namespace Game.Tests
 		{
 			Boot(internet: false);
 			Click("MenuPanel.BuyClick");
-			Until(() => Open<NoInternetPanel>());
+			Until(() => Open(typeof(NoInternetPanel)));
 			Click("NoInternetPanel.Close");
 			Click("MenuPanel.OpenRouletteScreen");
-			Until(() => Open<NoInternetPanel>());
-			Assert.False(Open<BonusPanel>());
-			Assert.False(Open<WaitingPanel>());
+			Until(() => Open(typeof(NoInternetPanel)));
+			Assert.False(Open(typeof(BonusPanel)));
+			Assert.False(Open(typeof(WaitingPanel)));
 			Assert.Equal(0, GameStats.GetBoughtPurchase(GameStats.VipID));
 		}
 
