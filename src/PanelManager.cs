@@ -25,6 +25,9 @@ namespace UIManager
 
 		private bool initialized;
 
+		/// <summary>The ads manager, found once (its Instance searches the scene).</summary>
+		private InterstitialManager ads;
+
 		/// <summary>The open panels, bottom first (the last one is on top).</summary>
 		public IList<Panel> OpenPanels
 		{
@@ -70,7 +73,8 @@ namespace UIManager
 					panels[i].Tick();
 			}
 			// The bottom banner follows the open panels (InterstitialInformation.panelsWithoutBanners) and its timers.
-			InterstitialManager ads = InterstitialManager.Instance;
+			if (ads == null)
+				ads = InterstitialManager.Instance;
 			if (ads != null)
 				ads.SetBannerVisible();
 		}
