@@ -2,7 +2,9 @@
 // Issue 8: the shop (its two tabs and their purchase entries), the offers, and the purchase buttons.
 using System.Collections.Generic;
 using System.Reflection;
+using UIManager;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 using static Host.Inspector;
@@ -47,7 +49,7 @@ namespace Host
 			T entry = Blanks.Create<T>(name, tab.transform);
 			entry.purchaseID = id;
 			entry.callPlace = "ShopPanel";
-			Parts(entry, name, entry.purchaseButton, entry.purchasePrice, entry.notAvailableSign);
+			Parts(name, entry.TryBuy, entry.purchaseButton, entry.purchasePrice, entry.notAvailableSign);
 			foreach (Text text in entry.GetComponentsInChildren<Text>(true))
 				if (text.gameObject.name == "bonusText" || text.gameObject.name == "purchaseButtonText" || text.gameObject.name.StartsWith("more"))
 					text.gameObject.name = name + "." + text.gameObject.name;
@@ -59,7 +61,7 @@ namespace Host
 			}
 		}
 
-		/// <summary>A PurchaseButton (its scene wiring calls OnShow/OnHide; TryBuy is empty in src).</summary>
+		/// <summary>A PurchaseButton: its buy button calls TryBuy; OnShow/OnHide follow its panel (ShowWithPanel).</summary>
 		static void Button(Transform parent, string name, string id, params string[] owned)
 		{
 			PurchaseButton button = Blanks.Create<PurchaseButton>(name, parent);
@@ -67,18 +69,19 @@ namespace Host
 			button.purchaseID = id;
 			button.callPlace = "ShopPanel";
 			button.purchaseIDForSuccess = new List<string>(owned);
-			Parts(button, name, button.purchaseButton, button.purchasePrice, button.notAvailableSign);
+			Parts(name, button.TryBuy, button.purchaseButton, button.purchasePrice, button.notAvailableSign);
 			Label(button.successSign, name + "Owned", "owned");
-			// Nothing shows until the scene's wiring calls OnShow.
+			// Nothing shows until the panel shows and ShowWithPanel calls OnShow.
 			button.purchaseButton.SetActive(false);
 			button.successSign.SetActive(false);
 			button.notAvailableSign.SetActive(false);
+			button.gameObject.AddComponent<ShowWithPanel>();
 		}
 
-		static void Parts(Component entry, string name, GameObject buy, Text price, GameObject notAvailable)
+		static void Parts(string name, UnityAction buyAction, GameObject buy, Text price, GameObject notAvailable)
 		{
 			buy.name = name + "Buy";
-			buy.AddComponent<Button>();
+			buy.AddComponent<Button>().onClick.AddListener(buyAction);
 			price.gameObject.name = name + "Price";
 			Label(notAvailable, name + "NotAvailable", "not available");
 		}
@@ -109,6 +112,21 @@ namespace Host
 			for (int i = 0; i < pages.Length; i++)
 				pages[i] = EngineHook.CreateUI("page." + names[i], panel.transform);
 			Set(panel, "Pages", pages);
+		}
+	}
+
+	/// <summary>The scene's wiring of a PurchaseButton to the panel it sits on: OnShow when the panel shows,
+	/// OnHide when it hides.</summary>
+	public class ShowWithPanel : SubPanel
+	{
+		public override void ShowPanel()
+		{
+			GetComponent<PurchaseButton>().OnShow();
+		}
+
+		public override void HidePanel()
+		{
+			GetComponent<PurchaseButton>().OnHide();
 		}
 	}
 }

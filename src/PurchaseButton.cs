@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
+using UIManager;
 
 public class PurchaseButton : MonoBehaviour
 {
@@ -122,6 +123,15 @@ public class PurchaseButton : MonoBehaviour
 
     public void TryBuy()
     {
+        if (AudioManager.Instance)
+            AudioManager.Instance.PlayTap();
+        if (StoreManager.Instance != null && !StoreManager.Instance.isInitialized)
+            return;
+        PanelManager.Instance.OpenCooperativePanel(typeof(WaitingPanel), PanelPosition.Last);
+        if (StoreManager.Instance == null)
+            CallNoInternet();
+        else
+            InternetManager.Instance.InternetRequest(Buy, CallNoInternet);
     }
 
     void Buy()
@@ -132,6 +142,8 @@ public class PurchaseButton : MonoBehaviour
 
     void CallNoInternet()
     {
+        PanelManager.Instance.ClosePanel(typeof(WaitingPanel));
+        PanelManager.Instance.OpenCooperativePanel(typeof(NoInternetPanel), PanelPosition.Last);
     }
 
     public void OpenRouletteScreen()
@@ -139,11 +151,13 @@ public class PurchaseButton : MonoBehaviour
         if (InterstitialManager.Instance.IsRewardReady)
         {
             Analytics.Menu_FreeCoins();
+            InterstitialManager.Instance.ShowReward(callPlace, null, SuccessOpen, null);
         }
     }
 
     void SuccessOpen()
     {
         Analytics.Menu_FreeCoins_Turn("true");
+        PanelManager.Instance.OpenCooperativePanel(typeof(BonusPanel), PanelPosition.Last);
     }
 }

@@ -324,6 +324,44 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TappedBuyButtonsOfTheShopAndTheOfferAreRefusedOrMeetNoInternet()
+		{
+			Boot();
+			Click("MenuPanel.OpenShopScreen");
+			Tap("SmallPackBuy");
+			Assert.True(Open(typeof(WaitingPanel)));
+			Until(Settled);
+			Assert.Equal("buyFail", AudioManager.Instance.LastPlayed.name);
+			Assert.Equal(0, GameStats.GetRespect());
+
+			Click("ShopPanel.CloseShopScreen");
+			Click("MenuPanel.OpenFullScreenOffer");
+			Tap("ProBootsButtonBuy");
+			Until(Settled);
+			Assert.False(Open(typeof(FullScreenOfferPanel))); // the store's refusal closes the offer
+			Assert.Equal(0, GameStats.GetBoughtPurchase(GameStats.expensiveBootsOfferID));
+
+			GameStats.AddBoughtPurchase(GameStats.expensiveBootsOfferID);
+			Click("MenuPanel.OpenFullScreenOffer");
+			int before = output.GetStringBuilder().Length;
+			new Commands(output).Run("tap ProBootsButtonBuy");
+			Assert.Contains("no button ProBootsButtonBuy", output.ToString().Substring(before));
+
+			Boot(internet: false);
+			Click("MenuPanel.OpenFullScreenOffer");
+			Tap("ProBootsButtonBuy");
+			Until(() => Open(typeof(NoInternetPanel)));
+			Assert.False(Open(typeof(WaitingPanel)));
+		}
+
+		void Tap(string name)
+		{
+			int before = output.GetStringBuilder().Length;
+			new Commands(output).Run("tap " + name);
+			Assert.Equal("", output.ToString().Substring(before));
+		}
+
+		[Fact]
 		public void WithTheServerDownNothingIsBoughtOrRewarded()
 		{
 			Boot(internet: false);
@@ -349,13 +387,12 @@ namespace Game.Tests
 			Assert.True(boots.successSign.activeSelf);
 			Assert.False(boots.notAvailableSign.activeSelf);
 
+			Click("MenuPanel.OpenFullScreenOffer");
 			PurchaseButton button = PanelManager.Instance.GetPanel(typeof(FullScreenOfferPanel)).GetComponentInChildren<PurchaseButton>(true);
-			button.OnShow();
 			Assert.True(button.successSign.activeSelf);
 			StoreManager.Instance.isInitialized = false;
 			PlayerPrefsHelper.SetInt("BoughtPurchase" + GameStats.expensiveBootsOfferID, 0);
 			InAppHandler.ReviewInformation();
-			button.OnHide();
 			Assert.True(button.notAvailableSign.activeSelf && !button.purchaseButton.activeSelf);
 			Assert.True(boots.notAvailableSign.activeSelf && !boots.purchaseButton.activeSelf);
 		}
