@@ -232,6 +232,7 @@ public class GamePanel : Panel
         GenerateMode();
         // Reset on every show so the timer waits for the start sequence again.
         endStart = false;
+        timerReady = false;
         usedAddTime = false;
         if (AudioManager.Instance && gameMusic.Count > 0)
         {

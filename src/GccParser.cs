@@ -189,9 +189,6 @@ public class GccParser : MonoBehaviour
     private void GccParse()
     {
         isInitialized = false;
-        // The key is cleared before GCCConfigs runs so that a stale string from an earlier session
-        // is never parsed if the handler writes nothing.
-        PlayerPrefs.DeleteKey("default_storage_configs");
         GCCconfigsHandler.GCCConfigs();
 
         string _parsed = PlayerPrefs.GetString("default_storage_configs");

@@ -125,6 +125,9 @@ public class LevelInfoPanel : MonoBehaviour
 				Analytics.Menu_Unlock_Stage(currentStage);
 				GameStats.SetRespect(GameStats.GetRespect() - GameInfoParser.instance.GetStagePrice(GameStats.GetLocation(), currentStage));
 				GameStats.RespectReview(-GameInfoParser.instance.GetStagePrice(GameStats.GetLocation(), currentStage));
+				ReviewInfo();
+				LevelInfoPool.ReviewInfo();
+				StageInfoPanel.ReviewInfo();
 			}
 			else
 			{

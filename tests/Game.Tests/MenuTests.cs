@@ -116,6 +116,11 @@ namespace Game.Tests
 			Assert.True(GameStats.GetAvailableLevel(0, 1, 1));
 			Has("levelName: CHECKPOINT RUN", Look());
 
+			GameStats.SetRespect(1100);
+			commands.Run("tap levelButton 1");
+			Assert.True(GameStats.GetBoughtStage(0, 2));
+			Assert.DoesNotContain("UNLOCK MISSION 3", Look());
+
 			commands.Run("escape");
 			Assert.True(Open(typeof(MenuPanel)));
 		}

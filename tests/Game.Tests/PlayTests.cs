@@ -120,6 +120,11 @@ namespace Game.Tests
 			Run("wait 3");
 			Assert.True(Get<bool>(Player.GetComponent<PlayerController>(), "active"));
 			Assert.InRange(TimeLeft, 55f, 59.9f);
+
+			// A restart waits for the start sequence and the player's first move again.
+			Run("input Vertical 0", "click GamePanel.OpenPauseScreen", "click PausePanel.RestartGame", "wait 6");
+			Assert.True(Get<bool>(Player.GetComponent<PlayerController>(), "active"));
+			Has("timerText: 01:00:00", Look());
 		}
 
 		[Fact]

@@ -2,7 +2,7 @@
 // boots it, with the config server stand-in started in-process on the port that app_config.json names, and down.
 // The GCC start-up state is static in src (GCCStaticData.one_call, update_version, listProvider,
 // GCCconfigsHandler.balancer_config): NewLaunch sets it (public fields, no reflection needed) as a new launch has it,
-// before and after each test and wherever a test relaunches GCCConfigs without a new GameHost.Start.
+// before and after each test and before each new launch.
 using System;
 using System.IO;
 using System.Linq;
@@ -92,21 +92,23 @@ namespace Game.Tests
 		public void WhenTheServerIsDownTheSavedCopyIsUsedUntilAnAppUpdateDropsIt()
 		{
 			StartServer();
-			GameHost.Start();
+			string save = GameHost.Start();
+			GameHost.Quit();
 			StopServer();
 
 			// The same save, a new launch with the server down: the saved answer.
 			NewLaunch();
-			GCCconfigsHandler.GCCConfigs();
+			GameHost.Start(save);
 			Assert.Equal("error", GCCconfigsHandler.default_storage_configs_load);
-			Assert.Equal("7", (string)GCCconfigsHandler.jsonNode["offers"]["version"]);
+			Assert.Equal("7", GccParser.Instance.OffersVersion);
 			Assert.Equal(12, GCCconfigsHandler.GetParamToInt("offers", "Count"));
 
 			// After an app update the saved copy is dropped: the bundled file.
 			PlayerPrefs.SetString("vers_app", Application.version + ".old");
+			GameHost.Quit();
 			NewLaunch();
-			GCCconfigsHandler.GCCConfigs();
-			Assert.Equal((string)Bundled["offers"]["version"], (string)GCCconfigsHandler.jsonNode["offers"]["version"]);
+			GameHost.Start(save);
+			Assert.Equal((string)Bundled["offers"]["version"], GccParser.Instance.OffersVersion);
 			Assert.Equal(0, GCCconfigsHandler.GetParamToInt("offers", "Count"));
 		}
 
