@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using UIManager;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -66,6 +67,11 @@ namespace Host
 				return;
 			}
 			output.WriteLine("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			CanvasScaler scaler = PanelManager.Instance.GetComponent<CanvasScaler>();
+			output.WriteLine(string.Format(CultureInfo.InvariantCulture, "screen: {0}x{1}, canvas reference {2}x{3}, match {4}",
+				Screen.width, Screen.height, scaler.referenceResolution.x, scaler.referenceResolution.y, scaler.matchWidthOrHeight));
+			foreach (string label in EngineHook.GuiLabels)
+				output.WriteLine("gui: " + label);
 			foreach (Panel panel in PanelManager.Instance.OpenPanels)
 			{
 				output.WriteLine("[" + panel.GetType().Name + "]");
@@ -118,7 +124,16 @@ namespace Host
 			if (number < 1 || number > buttons.Count)
 				output.WriteLine("no button " + name + " " + number + " on screen");
 			else
+			{
+				// What Unity's event system delivers for a tap: pointer down, pointer up, then the click.
+				Component[] parts = buttons[number - 1].GetComponents<Component>();
+				PointerEventData pointer = new PointerEventData(EventSystem.current);
+				foreach (IPointerDownHandler down in parts.OfType<IPointerDownHandler>())
+					down.OnPointerDown(pointer);
+				foreach (IPointerUpHandler up in parts.OfType<IPointerUpHandler>())
+					up.OnPointerUp(pointer);
 				buttons[number - 1].onClick.Invoke();
+			}
 		}
 
 		/// <summary>Drags the slider of that name on screen to the value.</summary>

@@ -151,6 +151,16 @@ namespace Host
 			// its jump (AIController jumps within 1.5 m of a face) carries it over the box and onto the wall.
 			if (root.tag == "Enemy")
 				jump.velocity = new Vector3(0f, 7f, 3.5f);
+			// The jump's variations: PlayerController picks one of the fitting moves of the same priority at random.
+			List<BaseAnimation> high = new List<BaseAnimation> { jump };
+			foreach (ActionEvents.Actions trick in new[] { ActionEvents.Actions.JumpTrick0, ActionEvents.Actions.JumpTrick1, ActionEvents.Actions.Dive })
+			{
+				BaseAnimation move = Move(root, observer, trick.ToString(), 0);
+				move.hasAction = true;
+				move.action = trick;
+				move.velocity = jump.velocity;
+				high.Add(move);
+			}
 			BaseAnimation vault = Move(root, observer, "Vault", 2);
 			vault.needObstacle = true;
 			vault.height = new Vector2(0.3f, 1.5f);
@@ -164,7 +174,9 @@ namespace Host
 			slide.capsuleScale = 0.5f;
 			slide.hasAction = true;
 			slide.action = ActionEvents.Actions.Slide;
-			controller.HighAnimationControllers = new[] { jump, vault, climb };
+			high.Add(vault);
+			high.Add(climb);
+			controller.HighAnimationControllers = high.ToArray();
 			controller.LowAnimationControllers = new[] { slide };
 		}
 
@@ -262,8 +274,8 @@ namespace Host
 		/// <summary>Ground along +Z walled on both sides and, on the running line, a low box to vault (z 36), a
 		/// ceiling 1.2 above the ground to slide under (z 52..56) and a wall 1.83 high to climb onto (z 72..78)
 		/// with a ladder at its left end (its rails reach 0.8 above the top, so the climber leaves it above the
-		/// ledge). The wall's height sits just above a step of WallDetector's rays (0.3 + 0.3 n), which
-		/// ClimbingAbility takes as the ledge height.</summary>
+		/// ledge; LadderBound places its top and bottom bounds). The wall's height sits just above a step of
+		/// WallDetector's rays (0.3 + 0.3 n), which ClimbingAbility takes as the ledge height.</summary>
 		static void BuildTrack()
 		{
 			Box("Ground", new Vector3(0f, -0.5f, 145f), new Vector3(20f, 1f, 310f));
@@ -273,6 +285,14 @@ namespace Host
 			BoxCollider ladder = Box("Ladder", new Vector3(-8f, 1.3f, 71.8f), new Vector3(2f, 2.6f, 0.4f));
 			ladder.isTrigger = true;
 			ladder.gameObject.layer = LadderLayer;
+			LadderBound bounds = ladder.gameObject.AddComponent<LadderBound>();
+			foreach (string end in new[] { "topBound", "bottomBound" })
+			{
+				LadderBound.Bound bound = new LadderBound.Bound();
+				Set(bound, "bound", Child(ladder.gameObject, end, Vector3.zero));
+				Set(bound, "position", end == "topBound" ? 1.3f : -1.3f);
+				Set(bounds, end, bound);
+			}
 			Box("SideLeft", new Vector3(-10.5f, 2f, 145f), new Vector3(1f, 4f, 310f));
 			Box("SideRight", new Vector3(10.5f, 2f, 145f), new Vector3(1f, 4f, 310f));
 		}

@@ -6,6 +6,7 @@ using System.Linq;
 using UIManager;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -42,7 +43,7 @@ namespace Host
 			EngineHook.Frame();
 		}
 
-		/// <summary>The boot scene: the persistent managers, the UI root, and LoadNextScene routing on.</summary>
+		/// <summary>The boot scene: the persistent managers, the UI root, and PreloadSteam loading the loading scene.</summary>
 		static void BuildBoot()
 		{
 			GameObject managers = new GameObject("Managers");
@@ -56,8 +57,10 @@ namespace Host
 			managers.AddComponent<DesktopManager>();
 			new GameObject("StoreManager").AddComponent<StoreManager>();
 			new GameObject("InternetManager").AddComponent<InternetManager>().SetURL(ConnectivityUrl);
+			managers.AddComponent<SimpleFpsCounter>();
+			new GameObject("OSXHandler").AddComponent<OSXHandler>();
 			BuildUI();
-			new GameObject("LoadNextScene").AddComponent<LoadNextScene>();
+			new GameObject("PreloadSteam").AddComponent<PreloadSteam>().load = true;
 		}
 
 		/// <summary>The persistent UI root: PanelManager and every panel of the game, closed.</summary>
@@ -67,6 +70,10 @@ namespace Host
 				return;
 			GameObject root = EngineHook.CreateUI("UI");
 			root.AddComponent<DontDestroy>();
+			CanvasScaler scaler = root.AddComponent<CanvasScaler>();
+			scaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
+			root.AddComponent<Aspects>();
+			root.AddComponent<CanvasRedactor>().canvasScaler = scaler;
 			foreach (Type type in typeof(Panel).Assembly.GetTypes().Where(t => typeof(Panel).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Panel)).OrderBy(t => t.Name))
 			{
 				Component panel = Blanks.Create(type, type.Name, root.transform);
@@ -80,17 +87,19 @@ namespace Host
 			root.AddComponent<PanelManager>();
 		}
 
-		/// <summary>The loading scene: the UI, with LoadingPanel open when the scene starts with nothing on screen.</summary>
+		/// <summary>The loading scene: the UI, and LoadNextScene routing on to the menu or the tutorial.</summary>
 		static void BuildLoading()
 		{
 			BuildUI();
-			OpenOnStart.Add(typeof(LoadingPanel));
+			new GameObject("LoadNextScene").AddComponent<LoadNextScene>();
 		}
 
-		/// <summary>The menu scene holds the same UI; a start straight into it (LoadNextScene) shows LoadingPanel.</summary>
+		/// <summary>The menu scene: the UI, with LoadingPanel open when the scene starts with nothing on screen (a start
+		/// straight into it from LoadNextScene).</summary>
 		static void BuildMenu()
 		{
-			BuildLoading();
+			BuildUI();
+			OpenOnStart.Add(typeof(LoadingPanel));
 		}
 	}
 

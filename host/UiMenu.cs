@@ -80,6 +80,14 @@ namespace Host
 			Under(detail.price, detail.priceObj).gameObject.name = "vipPrice";
 			detail.stageInfoPool.gameObject.name = "missions";
 			detail.stageInfoPool.place = detail.stageInfoPool.transform;
+
+			Button shop = Button(menu.transform, "shopButton", menu.OpenShopScreen);
+			Set(shop.gameObject.AddComponent<ShopButton>(), "redAlert", Label(EngineHook.CreateUI("shopAlert", shop.transform), "new offers"));
+			foreach (Button button in menu.GetComponentsInChildren<Button>(true))
+			{
+				button.gameObject.AddComponent<PressColor>().canvasGroup = button.gameObject.AddComponent<CanvasGroup>();
+				button.gameObject.AddComponent<PressPosition>().delta = new Vector3(0f, 6f, 0f);
+			}
 		}
 
 		/// <summary>The stage screen: the location view, the selected level's view and the locked level's view
@@ -180,8 +188,15 @@ namespace Host
 
 		static void Loading(LoadingPanel panel)
 		{
-			Label(Get<GameObject>(panel, "logo"), "PARKOUR");
-			Label(Get<GameObject>(panel, "loading"), "loading");
+			GameObject logo = Label(Get<GameObject>(panel, "logo"), "PARKOUR");
+			GameObject logoImage = EngineHook.CreateUI("logoImage", logo.transform);
+			logoImage.AddComponent<Image>().sprite = new Sprite { name = "logo" };
+			logoImage.AddComponent<AspectRatioFitter>().aspectMode = AspectRatioFitter.AspectMode.FitInParent;
+			logoImage.AddComponent<AspectRatioHelper>();
+			Label(Get<GameObject>(panel, "loading"), "loading").AddComponent<NULoadingLabel>();
+			GameObject spinner = EngineHook.CreateUI("spinner", panel.transform);
+			spinner.AddComponent<Image>();
+			spinner.AddComponent<NURotator>().SpeedVector = new Vector3(0f, 0f, -180f);
 			GameObject about = Get<GameObject>(panel, "gameInfoDiscription");
 			ModeInfo mode = Parts(Get<ModeInfo>(panel, "modeInfo"), panel.transform);
 			Under(mode.name, about).gameObject.name = "modeName";

@@ -17,15 +17,24 @@ namespace Game.Tests
 {
 	public static class GameHost
 	{
-		/// <summary>Starts the game on a new save (or the given one) and runs it for the given time.</summary>
+		/// <summary>Starts the game on a new save (or the given one) and runs it, once the boot scene has handed on, for
+		/// the given time.</summary>
 		public static string Start(string saveDir = null, float seconds = 0f)
+		{
+			saveDir = Boot(saveDir);
+			Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != Scenes.BootScene);
+			EngineHook.Run(seconds);
+			return saveDir;
+		}
+
+		/// <summary>The start up to the boot scene's first frame.</summary>
+		public static string Boot(string saveDir = null)
 		{
 			saveDir = saveDir ?? Directory.CreateTempSubdirectory("game-save").FullName;
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
 			EngineHook.Reset();
 			ResetStatics();
 			Scenes.Boot();
-			EngineHook.Run(seconds);
 			return saveDir;
 		}
 

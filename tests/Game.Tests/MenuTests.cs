@@ -1,7 +1,9 @@
 // Issue 6: start to the menu, locations, missions and levels, play from the menu, settings, exit and notices,
 // pause; each job run with the host's typed commands and read back through `look`.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Host;
 using UIManager;
 using UnityEngine;
@@ -40,10 +42,25 @@ namespace Game.Tests
 			GameHost.Start(seconds: 3f);
 			Assert.Equal("FREERUN_GAME_UI", SceneManager.GetActiveScene().name);
 
-			StartInMenu(",\"PayScores\":250");
-			Assert.Equal("Menu", SceneManager.GetActiveScene().name);
-			Assert.True(Open(typeof(MenuPanel)));
+			// The boot scene hands on to the loading scene, which routes to the menu; the loading text's dots grow.
+			string dir = Directory.CreateTempSubdirectory("game-save").FullName;
+			File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"ints\":{\"TutorialComplete\":1,\"PayScores\":250}}");
+			GameHost.Boot(dir);
+			commands = new Commands(screen);
+			List<string> scenes = new List<string>();
+			Action<Scene, Scene> changed = (from, to) => scenes.Add(to.name);
+			SceneManager.activeSceneChanged += changed;
+			Until(() => Open(typeof(LoadingPanel)));
+			string loading = Look();
+			EngineHook.Run(0.4f);
+			Assert.NotEqual(loading.Split('\n').First(l => l.Contains("loading: ")), Look().Split('\n').First(l => l.Contains("loading: ")));
+			Until(() => Open(typeof(MenuPanel)));
+			EngineHook.Run(0.5f);
+			SceneManager.activeSceneChanged -= changed;
+			Assert.Equal(new[] { "loading", "Menu" }, scenes.Take(2));
 			string look = Look();
+			Has("screen: 1920x1080, canvas reference 1920x1080, match 0.5", look);
+			Has("gui: FPS: 50 (50-50)", look);
 			Has("location0.name: Downtown", look);
 			Has("location3.stars: star 0/18", look);
 			Has("totalStars: star 0/90", look);

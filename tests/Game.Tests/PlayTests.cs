@@ -387,14 +387,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SteamProgressCountsThePlayersSlidesAndJumpsInTheTutorialSceneAndSavesThemAtQuit()
+		public void SteamProgressCountsThePlayersSlidesAndJumpsWithTheirTricksInTheTutorialSceneAndSavesThemAtQuit()
 		{
 			Tutorial();
-			Run("press Crouch", "wait 0.1", "release Crouch", "wait 1.5", "press Jump");
-			Run("wait 0.1", "release Jump", "wait 1.5");
+			List<string> moves = new List<string>();
+			PlayerController.ChangeAnimationEventHandler log = (who, prev, move) => moves.Add(move);
+			PlayerController.onChangeAnimation += log;
+			Run("press Crouch", "wait 0.1", "release Crouch", "wait 1.5");
+			for (int i = 0; i < 6; i++)
+				Run("press Jump", "wait 0.1", "release Jump", "wait 1.5");
+			PlayerController.onChangeAnimation -= log;
 			GameHost.Quit();
+			Assert.Equal(new[] { "Slide" }, moves.Take(1));
+			Assert.Equal(6, moves.Skip(1).Count(m => m == "Jump" || m == "JumpTrick0" || m == "JumpTrick1" || m == "Dive"));
+			Assert.Contains(moves, m => m != "Jump" && m != "Slide");
 			Assert.Equal(1, PlayerPrefs.GetInt("Achievement_SlideCount"));
-			Assert.Equal(1, PlayerPrefs.GetInt("Achievement_JumpCount"));
+			Assert.Equal(6, PlayerPrefs.GetInt("Achievement_JumpCount"));
 		}
 
 		// ------------------------------------------------------------------ rules

@@ -176,7 +176,7 @@ namespace Game.Tests
 			Func<string, int> count = text => log.ToString().Split('\n').Count(line => line.Contains(text));
 			try
 			{
-				GameHost.Start();
+				GameHost.Boot();
 				Assert.Equal(1, count("GDPR consent flow started"));
 				EngineHook.Run(0.9f);
 				Assert.Equal(0, count("privacy policy"));

@@ -100,7 +100,7 @@ namespace UnityEngine
         }
 
         /// <summary>One frame: (pending scene loads), time advances by FixedStep, Start, FixedUpdate + FixedStepped per
-        /// fixed step, Update, coroutines, invokes, Updated, async scene loads, LateUpdate, LateUpdated,
+        /// fixed step, Update, coroutines, invokes, Updated, async scene loads, LateUpdate, LateUpdated, OnGUI,
         /// end-of-frame coroutines, pending destroys.</summary>
         public static void Frame()
         {
@@ -137,9 +137,16 @@ namespace UnityEngine
             SceneManager.AdvanceAsyncLoads();
             CallAll(MessageKind.LateUpdate);
             SafeInvoke(LateUpdated, Time.deltaTime);
+            ProcessDestroys(); // done before the frame is drawn, as Unity does; OnGUI comes after
+            s_GuiLabels.Clear();
+            CallAll(MessageKind.OnGUI);
             ResumeCoroutines(Phase.EndOfFrame);
             ProcessDestroys();
         }
+
+        /// <summary>The texts that GUI.Label drew in the last frame's OnGUI calls (nothing is drawn; the host prints them).</summary>
+        public static IReadOnlyList<string> GuiLabels => s_GuiLabels;
+        internal static readonly List<string> s_GuiLabels = new List<string>();
 
         /// <summary>Runs frames until that much unscaled time has passed (stops early if quit is requested).</summary>
         public static void Run(float seconds)
@@ -259,7 +266,7 @@ namespace UnityEngine
 
         // ---- messages by reflection ----
 
-        internal enum MessageKind { Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, Count }
+        internal enum MessageKind { Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnGUI, Count }
 
         static readonly Dictionary<Type, MethodInfo[]> s_Lifecycle = new Dictionary<Type, MethodInfo[]>();
         static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();

@@ -1,5 +1,6 @@
 // Stand-in for Unity's immediate-mode GUI (UnityEngine.GUI, GUIStyle, GUIStyleState, FontStyle) and Gizmos
-// (engine not rebuilt): only the members the game calls. Nothing is drawn: the calls keep their values.
+// (engine not rebuilt): only the members the game calls. Nothing is drawn: the calls keep their values, and the
+// labels of the last frame's OnGUI stay readable for the host.
 
 namespace UnityEngine
 {
@@ -35,9 +36,11 @@ namespace UnityEngine
 	{
 		public static int depth { get; set; }
 
-		/// <summary>Not drawn.</summary>
+		/// <summary>Not drawn: a visible text (not empty, not fully transparent) is kept for this frame (EngineHook.GuiLabels).</summary>
 		public static void Label(Rect position, string text, GUIStyle style)
 		{
+			if (!string.IsNullOrEmpty(text) && style.normal.textColor.a > 0f)
+				EngineHook.s_GuiLabels.Add(text);
 		}
 	}
 
