@@ -2,6 +2,7 @@
 // the host's scene builders, the boot scene. Tests share the engine's static state, so they run one at a time.
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -32,6 +33,10 @@ namespace Game.Tests
 		{
 			saveDir = saveDir ?? Directory.CreateTempSubdirectory("game-save").FullName;
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
+			// A panel left open would stay subscribed to the game's static events after the reset.
+			if (PanelManager.Instance != null)
+				foreach (Panel open in PanelManager.Instance.OpenPanels.ToArray())
+					PanelManager.Instance.ClosePanel(open.GetType());
 			EngineHook.Reset();
 			ResetStatics();
 			Scenes.Boot();

@@ -47,9 +47,6 @@ namespace Game.Tests
 			Luminosity.IO.InputHostHook.Release("Jump");
 			Luminosity.IO.InputHostHook.Release("Crouch");
 			GameStats.tryGame = 0;
-			if (PanelManager.Instance != null)
-				foreach (Panel open in PanelManager.Instance.OpenPanels.ToArray())
-					PanelManager.Instance.ClosePanel(open.GetType());
 			DropDestroyedHandlers();
 			GameHost.Start(dir, 3f);
 			commands = new Commands(screen);
