@@ -22,11 +22,17 @@ namespace Game.Tests
 		/// offer that the first menu shows on top is closed.</summary>
 		void StartInMenu(string ints = "")
 		{
-			string dir = Directory.CreateTempSubdirectory("game-save").FullName;
-			File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"ints\":{\"TutorialComplete\":1" + ints + "}}");
-			GameHost.Start(dir, 3f);
+			GameHost.Start(FinishedTutorial(ints), 3f);
 			commands = new Commands(screen);
 			PanelManager.Instance.ClosePanel(typeof(FullScreenOfferPanel));
+		}
+
+		/// <summary>A new save whose tutorial is done, plus the given int prefs.</summary>
+		static string FinishedTutorial(string ints)
+		{
+			string dir = Directory.CreateTempSubdirectory("game-save").FullName;
+			File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"ints\":{\"TutorialComplete\":1" + ints + "}}");
+			return dir;
 		}
 
 		string Look()
@@ -43,9 +49,7 @@ namespace Game.Tests
 			Assert.Equal("FREERUN_GAME_UI", SceneManager.GetActiveScene().name);
 
 			// The boot scene hands on to the loading scene, which routes to the menu; the loading text's dots grow.
-			string dir = Directory.CreateTempSubdirectory("game-save").FullName;
-			File.WriteAllText(Path.Combine(dir, "playerprefs.json"), "{\"ints\":{\"TutorialComplete\":1,\"PayScores\":250}}");
-			GameHost.Boot(dir);
+			GameHost.Boot(FinishedTutorial(",\"PayScores\":250"));
 			commands = new Commands(screen);
 			List<string> scenes = new List<string>();
 			Action<Scene, Scene> changed = (from, to) => scenes.Add(to.name);

@@ -58,11 +58,22 @@ namespace Game.Tests
 			typeof(AMEvents.Ad.Banner).GetField("adDisabled", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		}
 
-		void Click(string line)
+		/// <summary>Runs a host command and returns what it printed.</summary>
+		string Command(string line)
 		{
 			int before = output.GetStringBuilder().Length;
-			new Commands(output).Run("click " + line);
-			Assert.Equal("", output.ToString().Substring(before)); // "X is not on screen" says which step failed
+			new Commands(output).Run(line);
+			return output.ToString().Substring(before);
+		}
+
+		void Click(string line)
+		{
+			Assert.Equal("", Command("click " + line)); // "X is not on screen" says which step failed
+		}
+
+		void Tap(string name)
+		{
+			Assert.Equal("", Command("tap " + name));
 		}
 
 		static bool Settled()
@@ -343,22 +354,13 @@ namespace Game.Tests
 
 			GameStats.AddBoughtPurchase(GameStats.expensiveBootsOfferID);
 			Click("MenuPanel.OpenFullScreenOffer");
-			int before = output.GetStringBuilder().Length;
-			new Commands(output).Run("tap ProBootsButtonBuy");
-			Assert.Contains("no button ProBootsButtonBuy", output.ToString().Substring(before));
+			Assert.Contains("no button ProBootsButtonBuy", Command("tap ProBootsButtonBuy"));
 
 			Boot(internet: false);
 			Click("MenuPanel.OpenFullScreenOffer");
 			Tap("ProBootsButtonBuy");
 			Until(() => Open(typeof(NoInternetPanel)));
 			Assert.False(Open(typeof(WaitingPanel)));
-		}
-
-		void Tap(string name)
-		{
-			int before = output.GetStringBuilder().Length;
-			new Commands(output).Run("tap " + name);
-			Assert.Equal("", output.ToString().Substring(before));
 		}
 
 		[Fact]
