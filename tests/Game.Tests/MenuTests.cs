@@ -85,7 +85,7 @@ namespace Game.Tests
 			Assert.DoesNotContain("startButtonName", look);
 
 			commands.Run("tap location2");
-			EngineHook.Run(6f);
+			Until(() => AMEvents.Internet.PendingChecks == 0);
 			Assert.False(Open(typeof(WaitingPanel)));
 			Assert.Equal(0, GameStats.GetBoughtPurchase(GameStats.VipID));
 			PanelManager.Instance.ClosePanel(typeof(NoInternetPanel));
@@ -133,8 +133,7 @@ namespace Game.Tests
 			commands.Run("tap levelButton 5");
 			Has("lockedLevelName: CHECKPOINT RUN", Look());
 			commands.Run("click StagePanel.CallReward");
-			EngineHook.Run(1f);
-			Assert.True(GameStats.GetAvailableLevel(0, 1, 1));
+			Until(() => GameStats.GetAvailableLevel(0, 1, 1));
 			Has("levelName: CHECKPOINT RUN", Look());
 
 			GameStats.SetRespect(1100);
@@ -202,7 +201,7 @@ namespace Game.Tests
 			}
 			commands.Run("click MenuPanel.BuyClick");
 			Assert.True(Open(typeof(WaitingPanel)) || Open(typeof(NoInternetPanel)));
-			EngineHook.Run(3f);
+			Until(() => AMEvents.Internet.PendingChecks == 0);
 			Assert.False(Open(typeof(WaitingPanel)));
 			Has("message: No internet connection", Look());
 			commands.Run("click NoInternetPanel.Close");

@@ -283,8 +283,9 @@ namespace Game.Tests
 			Run("wait 1");
 			Assert.False(Open(typeof(ResultPanel)));
 			Assert.True(Get<bool>(Game, "ready"));
-			Run("tap rewardButton", "wait 1");
-			Assert.False(Open(typeof(AddTimePanel)));
+			Run("tap rewardButton");
+			Until(() => !Open(typeof(AddTimePanel)));
+			Run("wait 1");
 			Has("addTimerText: +15 sec", Look());
 			Assert.InRange(TimeLeft, 13.5f, 14.5f);
 			Run("wait 3");

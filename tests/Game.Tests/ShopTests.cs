@@ -309,7 +309,7 @@ namespace Game.Tests
 			InterstitialManager.Instance.CloseOffer();
 			Thread.Sleep(1100);
 			Click("MenuPanel.OpenSettingsScreen");
-			EngineHook.Run(0.5f);
+			Until(() => shown == 1);
 			Click("OptionsPanel.CloseSettingsScreen");
 			Click("MenuPanel.OpenSettingsScreen");
 			EngineHook.Run(0.5f);
@@ -330,8 +330,7 @@ namespace Game.Tests
 
 			bool paid = false;
 			InterstitialManager.Instance.ShowReward("test", null, () => paid = true, null);
-			EngineHook.Run(0.5f);
-			Assert.True(paid);
+			Until(() => paid);
 		}
 
 		[Fact]
