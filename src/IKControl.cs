@@ -55,6 +55,10 @@ public class IKControl : MonoBehaviour
     void OnDisable()
     {
         UnSubscribe();
+        if (HandsPositionObject)
+        {
+            Destroy(HandsPositionObject.gameObject);
+        }
     }
 
     void Init()
@@ -69,8 +73,8 @@ public class IKControl : MonoBehaviour
 
     void InitHandsPositionObject()
     {
-        // The helper is created unparented, so it follows neither this object's movement nor its
-        // destruction, and each enable creates another one.
+        // The helper is created unparented, so it does not follow this object's movement; OnDisable
+        // destroys it.
         HandsPositionObject = new GameObject().transform;
         HandsPositionObject.parent = null;
         HandsPositionObject.name = "HandsPosition_" + transform.name;
@@ -104,10 +108,9 @@ public class IKControl : MonoBehaviour
     }
             else
             {
-                // Only the right-hand weight is zeroed here; the left-hand weight keeps its last
-                // value.
                 animator.SetIKPositionWeight(AvatarIKGoal.RightHand, 0);
                 animator.SetIKRotationWeight(AvatarIKGoal.RightHand, 0);
+                animator.SetIKPositionWeight(AvatarIKGoal.LeftHand, 0);
                 animator.SetLookAtWeight(0);
 
             }

@@ -186,7 +186,7 @@ public class ObjectDetector : MonoBehaviour
                         heights.Add(Mathf.Abs(transform.position.y - minHeight));
                         topTargetPoint = lastTarget;
 
-                        // prevHit is the last hit of the previous step, so the saved target is
+                        // prevHit is the hit chosen at the previous step, so the saved target is
                         // just before the rise.
                         GetAndSaveTargetHit(prevHit);
                     }
@@ -200,7 +200,7 @@ public class ObjectDetector : MonoBehaviour
                     lastTopPoint = currentCheckHeight;
                 }
                 
-                prevHit = hit;
+                prevHit = hits[minHeightIndex];
             }
 
             // Advances even when the ray missed, so the spacing stays constant.
@@ -246,6 +246,7 @@ public class ObjectDetector : MonoBehaviour
         offsetHit.y = lastTarget.y;
 
         Vector3 lastPoint = Vector3.zero;
+        bottomHeight = -1;
         
         for (int i = 0; i < objectDetectorSettings.countHits; i++)
         {
@@ -266,7 +267,7 @@ public class ObjectDetector : MonoBehaviour
             }
             else
             {
-                if (Physics.Raycast(lastPoint - transform.forward * 0.1f, -transform.up, out hit,
+                if (i > 0 && Physics.Raycast(lastPoint - transform.forward * 0.1f, -transform.up, out hit,
                     objectDetectorSettings.lengthVerticalRayCast, objectDetectorSettings.targetLayers))
                 {
                     Debug.DrawLine(lastPoint - transform.forward * 0.1f, hit.point, Color.green);

@@ -69,6 +69,7 @@ public class StateEvent : StateMachineBehaviour
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         SetActionOnEnter(animator);
+        StartActionOnEnter(animator);
         StartObstacleChecking(animator);
         ResetClimbOnEnterState(animator);
         StartJumpUpOnEnter(animator);

@@ -27,7 +27,7 @@ public class TopDetector : MonoBehaviour
     private void OnDrawGizmos() 
     {
         Gizmos.color = Color.green;
-        // DrawCube takes a full size, so the drawn cube is half the size of the box tested.
-        Gizmos.DrawCube(boneHead.position + offset, halfExtents);
+        // DrawCube takes a full size: twice the half extents tested.
+        Gizmos.DrawCube(boneHead.position + offset, halfExtents * 2);
     }
 }

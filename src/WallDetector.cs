@@ -42,6 +42,7 @@ public class WallDetector : MonoBehaviour
         // Vertical step between rays, e.g. 3 over 10 gives 0.3.
         float distance = checkingHeight / countHits;
         List<Vector3> heights = new List<Vector3>();
+        checkCount = 0;
         
         for (int i = 0; i < countHits; i++)
         {
@@ -107,12 +108,11 @@ public class WallDetector : MonoBehaviour
             // Walks up the hits while each stays within horizontalSensitivityChecker of its
             // neighbour; the first jump ends the wall face.
             Vector3 prevCheckPoint = heights[0];
-            Vector3 currentCheckPoint = heights[0];
             float height = 0;
 
             for (int i = 0; i < heights.Count; i++)
             {
-                float dist = GetHorizontalDistance(prevCheckPoint, currentCheckPoint);
+                float dist = GetHorizontalDistance(prevCheckPoint, heights[i]);
                 
                 if (dist < horizontalSensitivityChecker)
                 {
@@ -123,7 +123,6 @@ public class WallDetector : MonoBehaviour
                     break;
                 }
                 
-                currentCheckPoint = prevCheckPoint;
                 prevCheckPoint = heights[i];
             }
 

@@ -190,6 +190,34 @@ namespace Game.Tests
 			low.size = new Vector3(4, 1, 1);
 			wall.Check();
 			Assert.Equal(-1f, wall.TopHeight);
+
+			low.transform.position = new Vector3(0, 1.25f, 2);   // 2.5 high (rays up to 2.4 hit) with a taller wall 1 further back:
+			low.size = new Vector3(4, 2.5f, 1);                  // the face ends at the first ray that jumps back
+			Box("Behind", new Vector3(0, 2, 3), new Vector3(4, 4, 1));
+			wall.Check();
+			Assert.Equal(2.4f, wall.TopHeight, 2);
+			Assert.False(wall.isCheck);
+		}
+
+		[Fact]
+		public void AnObstacleAheadIsMeasuredAndTheGroundJustBeforeItKept()
+		{
+			EngineHook.Reset();
+			GameObject body = new GameObject("Player");
+			body.tag = "Player";
+			body.layer = 8;   // the characters' layer, outside the scan's mask
+			body.transform.position = new Vector3(0, 0, 10);
+			ObjectDetector detector = body.AddComponent<ObjectDetector>();
+			detector.character = body.AddComponent<Character>();
+			detector.character.rb = body.AddComponent<Rigidbody>();
+			detector.characterCollider = body.AddComponent<CapsuleCollider>();
+			detector.objectDetectorSettings = ScriptableObject.CreateInstance<ObjectDetectorSettings>();
+			// The ground and a box 1 high, its face 1.6 ahead, both end 0.05 left of the running line: the left side probe misses.
+			Box("Ground", new Vector3(5, -.5f, 15), new Vector3(10.1f, 1, 20));
+			Box("Box", new Vector3(5, .5f, 12.1f), new Vector3(10.1f, 1, 1));
+			detector.Check();
+			Assert.Equal(1f, detector.TopHeight, 2);
+			Assert.True(Vector3.Distance(new Vector3(0, 0, 11.5f), detector.targetHit.point) < .01f, "target: " + detector.targetHit.point);   // the last probe before the rise
 		}
 
 		[Fact]
