@@ -113,10 +113,10 @@ public class BigMapGenerator : MonoBehaviour
                 {
                     checkPoints[i].localPoint.localScale = Vector3.zero;
                 }
-                else
+                else if (player != null)
                 {
                     // Between the bounds the scale grows with distance, for example 17.5 / 20 =
-                    // 0.875. If player is null, this branch dereferences it.
+                    // 0.875.
                     checkPoints[i].localPoint.localScale = Vector3.one * Vector3.Distance(checkPoints[i].globalPoint.position, player.position) / boundDistance.y;
                 }
 

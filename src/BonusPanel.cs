@@ -81,12 +81,10 @@ public class BonusPanel : Panel
     /// </summary>
     BonusUpSettings RandomUpProbability()
     {
+        float temp = UnityEngine.Random.Range(0, MaxUpProbability());
+
         for (int i = 0; i < commonBonusUpSettings.bonusSettings.Count; i++)
         {
-            // A fresh draw is taken on every loop step, so the pick is not a single cumulative
-            // sample.
-            float temp = UnityEngine.Random.Range(0, MaxUpProbability());
-
             if (temp <= SummaUpProbability(i))
             {
                 return commonBonusUpSettings.bonusSettings[i];
@@ -134,10 +132,10 @@ public class BonusPanel : Panel
     }
     BonusDownSettings RandomDownProbability()
     {
+        float temp = UnityEngine.Random.Range(0, MaxDownProbability());
+
         for (int i = 0; i < commonBonusDownSettings.bonusSettings.Count; i++)
         {
-            float temp = UnityEngine.Random.Range(0, MaxDownProbability());
-
             if (temp <= summaDownProbability(i))
             {
                 return commonBonusDownSettings.bonusSettings[i];
@@ -272,9 +270,7 @@ public class BonusPanel : Panel
             }
 
             temp += commonBonusSettings.speed * i;
-            // Unlike the up reel this wait uses scaled time, so a changed time scale makes the
-            // reels end at different moments.
-            yield return new WaitForSeconds(commonBonusSettings.speed * i);
+            yield return new WaitForSecondsRealtime(commonBonusSettings.speed * i);
         }
 
         for (int n = 0; n < commonBonusDownSettings.respectBonusInfoPool.objectPools.Count; n++)

@@ -234,7 +234,7 @@ public class GamePanel : Panel
         endStart = false;
         timerReady = false;
         usedAddTime = false;
-        if (AudioManager.Instance && gameMusic.Count > 0)
+        if (AudioManager.Instance && gameMusicGen(currentModeSettings.gameMode).Count > 0)
         {
             // The integer Random.Range excludes its upper bound, so the index falls within this
             // mode's track list.
@@ -683,15 +683,14 @@ public class GamePanel : Panel
         enemyPanelInfo.checkPointPanel.SetActive(currentEnemySettings.active);
         if (currentCheckPointSettings.active)
         {
-            // Reads currentEnemyCheckPoint before it is reset below, and the reset happens only
-            // when the rival is active.
+            // The rival's count is reset first, so a previous round's count is not subtracted.
+            currentEnemyCheckPoint = 0;
             allCheckPoint.text = (currentCheckPointSettings.pointForWin + currentEnemySettings.pointForLose + 1 - currentCheckPoint - currentEnemyCheckPoint).ToString();
             if (currentEnemySettings.active)
             {
                 enemyPanelInfo.avatar.sprite = GameInfoParser.instance.GetSkinIcon(currentEnemySettings.character, currentEnemySettings.skin);
                 enemyPanelInfo.avatar.SetNativeSize();
                 enemyPanelInfo.avatar.gameObject.GetComponent<RectTransform>().sizeDelta = enemyPanelInfo.avatar.gameObject.GetComponent<RectTransform>().sizeDelta / 4f;
-                currentEnemyCheckPoint = 0;
                 GameStats.SetEnemyCurrentCheckPoint(currentEnemyCheckPoint);
                 enemyPanelInfo.checkPointText.text = currentEnemyCheckPoint + "/" + currentEnemySettings.pointForLose;
                 enemyPanelInfo.checkPointProgress.fillAmount = currentEnemyCheckPoint / currentEnemySettings.pointForLose;
@@ -940,9 +939,9 @@ public class GamePanel : Panel
     /// </summary>
     private void AddTricksTime(bool tricksSuccess)
     {
-        // The bonus is the character's Mastery value read in ReviewPanel. It is added whether or
-        // not the trick succeeded.
-        if (currentTimerSettings.active && timeBonus > 0)
+        // The bonus is the character's Mastery value read in ReviewPanel, added only for a
+        // successful trick.
+        if (tricksSuccess && currentTimerSettings.active && timeBonus > 0)
         {
             currentTime += timeBonus;
             timerPanelInfo.addTimerText.text = "+" + timeBonus.ToString("f2") + " sec";

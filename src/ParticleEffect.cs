@@ -102,6 +102,7 @@ public class ParticleEffect : MonoBehaviour {
 		{
 			if (animatorState != null) 
 			{
+				animatorState [j].SetBool ("Play", false);
 			}
 		}
 			

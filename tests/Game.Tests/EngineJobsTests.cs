@@ -226,6 +226,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnEffectStopsTheAnimatorsItPlays()
+		{
+			EngineHook.Reset();
+			ParticleEffect effect = Host.Blanks.Create<ParticleEffect>("Effect", null, false);
+			Animator animator = new GameObject("Flash").AddComponent<Animator>();
+			effect.animatorState.Add(animator);
+			effect.Play();
+			Assert.True(effect.isPlaying());
+			effect.Stop();
+			Assert.False(animator.GetBool("Play"));
+			Assert.False(effect.isPlaying());
+		}
+
+		[Fact]
 		public void LadderBoundsArePlacedOrHiddenOnEnable()
 		{
 			EngineHook.Reset();

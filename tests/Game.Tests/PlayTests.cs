@@ -74,6 +74,12 @@ namespace Game.Tests
 		{
 			Tutorial("\"TutorialComplete\":1,\"Location0Stage0Level1Available\":1,\"Location0Stage0Level2Available\":1");
 			PanelManager.Instance.ClosePanel(typeof(FullScreenOfferPanel));
+			StartLevel(button);
+		}
+
+		/// <summary>From the menu on screen, that level, until GamePanel opens.</summary>
+		void StartLevel(int button)
+		{
 			Run("click MenuPanel.OpenStageScreen");
 			Run("tap levelButton " + button);
 			Run("wait 0.2", "click StagePanel.OpenGameScreen");
@@ -245,6 +251,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RepeatingAMoveAddsNoMasteryBonus()
+		{
+			Tutorial();
+			List<string> moves = new List<string>();
+			PlayerController.ChangeAnimationEventHandler log = (who, prev, move) => moves.Add(move);
+			PlayerController.onChangeAnimation += log;
+			Run("press Crouch", "wait 0.1", "release Crouch", "wait 1.5");
+			float left = TimeLeft;
+			Run("press Crouch");
+			EngineHook.Frame();
+			Run("release Crouch");
+			PlayerController.onChangeAnimation -= log;
+			Assert.Equal(new[] { "Slide", "Slide" }, moves.ToArray());
+			Assert.True(TimeLeft < left, left + " " + TimeLeft);
+		}
+
+		[Fact]
 		public void TheLastCheckpointWinsSavesTheTimePlaysTheWinStateAndOpensTheResult()
 		{
 			Level(9);
@@ -270,6 +293,30 @@ namespace Game.Tests
 			Assert.True(rival.GetComponent<WinState>().IsPlaying);
 			Run("wait 2.1");
 			Has("result: Failed", Look());
+		}
+
+		[Fact]
+		public void ANewLevelCountsTheCheckpointsLeftWithoutTheLastRoundsRival()
+		{
+			Level(8);
+			Has("allCheckPoint: 11", Look());
+			Run("wait 4");
+			for (int i = 0; i < 2; i++)
+				TakeNextCheckPoint(ModelManager.instance.EnemyTransform());
+			Run("click GamePanel.OpenPauseScreen", "click PausePanel.OpenMenuScreen", "wait 5");
+			StartLevel(9);
+			Has("allCheckPoint: 6", Look());
+		}
+
+		[Fact]
+		public void ALevelWithNoMusicForItsModeStarts()
+		{
+			Tutorial("\"TutorialComplete\":1,\"Location0Stage0Level2Available\":1");
+			PanelManager.Instance.ClosePanel(typeof(FullScreenOfferPanel));
+			Inspector.Set(Game, "gameMusic", new List<GameMusicGenerator> { new GameMusicGenerator { gameMode = GameMode.CheckpointRun } });
+			StartLevel(9);
+			Run("wait 1.6");
+			Has("roundText: Go!", Look());
 		}
 
 		[Fact]

@@ -166,6 +166,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheReelsHoldPrizesAtTheirSettingsOddsAndSpinToTheEndWhileTheGameIsPaused()
+		{
+			Boot();
+			int[] ups = new int[101], downs = new int[4];
+			for (int i = 0; i < 100; i++)
+			{
+				PanelManager.Instance.OpenCooperativePanel(typeof(BonusPanel), PanelPosition.Last);
+				foreach (RespectBonusUpInfoPanel bar in Panel<BonusPanel>().GetComponentsInChildren<RespectBonusUpInfoPanel>())
+					ups[bar.GetBonusUpSettings().value]++;
+				foreach (RespectBonusDownInfoPanel bar in Panel<BonusPanel>().GetComponentsInChildren<RespectBonusDownInfoPanel>())
+					downs[bar.GetBonusDownSettings().value]++;
+				PanelManager.Instance.ClosePanel(typeof(BonusPanel));
+			}
+			// The host's weights: 40, 30, 20, 10 for 10, 25, 50, 100 up; 60, 30, 10 for x1, x2, x3 down; 900 bars each.
+			Assert.All(new[] { (10, .4), (25, .3), (50, .2), (100, .1) }, w => Assert.InRange(ups[w.Item1] / 900.0, w.Item2 - .05, w.Item2 + .05));
+			Assert.All(new[] { (1, .6), (2, .3), (3, .1) }, w => Assert.InRange(downs[w.Item1] / 900.0, w.Item2 - .05, w.Item2 + .05));
+
+			PanelManager.Instance.OpenCooperativePanel(typeof(BonusPanel), PanelPosition.Last);
+			Time.timeScale = 0f;
+			Run("click BonusPanel.Activate");
+			Until(() => Open(typeof(BonusWinPanel)));
+		}
+
+		[Fact]
 		public void CharactersCompareStatsBuyWithRespectOrOpenTheShopSelectAndStart()
 		{
 			Boot(respect: 1600);
