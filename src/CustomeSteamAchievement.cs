@@ -29,6 +29,7 @@ public class CustomeSteamAchievement : MonoBehaviour
     float deathVelocity;
 
     int LastSceneIndex = 0;
+    bool LastSceneGame;
 
     int JumpCount;
     int SlideCount;
@@ -100,6 +101,7 @@ public class CustomeSteamAchievement : MonoBehaviour
     void OnDestroy()
     {
         UnSubscribe();
+        UnSubscribeGame();
     }
 
     private void OnApplicationQuit()
@@ -181,7 +183,7 @@ public class CustomeSteamAchievement : MonoBehaviour
         {
             Debug.Log("SteamAchievement: Scene Loading");
 
-            if (LastSceneIndex == GameIndex || LastSceneIndex == HangarIndex || LastSceneIndex == DepotIndex)
+            if (LastSceneGame)
             {
                 UnSubscribeGame();
             }
@@ -194,8 +196,10 @@ public class CustomeSteamAchievement : MonoBehaviour
 
 
         // The previous scene is remembered so the next switch to loading knows what to
-        // unsubscribe.
+        // unsubscribe; whether it is a game scene is kept now, as the lookups above find only
+        // loaded scenes.
         LastSceneIndex = arg1.buildIndex;
+        LastSceneGame = arg1.buildIndex == GameIndex || arg1.buildIndex == HangarIndex || arg1.buildIndex == DepotIndex;
     }
 
     void FREERUN_GAME_FinishTutor()
@@ -338,7 +342,7 @@ public class CustomeSteamAchievement : MonoBehaviour
         UsableCharacterIndex = newIndex;
         PlayerPrefsHelper.SetInt("UsableCharacterIndex", newIndex);
         UsableCharacterCount = 1;
-        PlayerPrefsHelper.SetInt("Achievement_UsableCharacterCount", 1);
+        PlayerPrefsHelper.SetInt("Achievement_UsableCharacterCount", 0);
     }
 
     #endregion

@@ -41,7 +41,7 @@ public class GCCconfigsHandler : MonoBehaviour
 		string json = "{\"mode\": " + "\"" + mod + "\"" + "," + "\"uid\": " + "\"" + UID + "\"" + ", " + "\"configs\":" + GCCStaticData.options_acs + "}";
 
 		Dictionary<string, string> headers = new Dictionary<string, string>();
-		string key = "Content%20Type";
+		string key = "Content-Type";
 		string value = "application/json";
 		headers.Add(key, value);
 
@@ -72,12 +72,14 @@ public class GCCconfigsHandler : MonoBehaviour
 		if (string.IsNullOrEmpty(w.error))
 		{
 			GCCStaticData.error_auth = string.Empty;
+			w.Dispose();
 			return postRequestResult;
 		}
 		else
 		{
 			GCCStaticData.error_auth = w.error;
 			GCCStaticData.error_code_auth = w.error;
+			w.Dispose();
 			return "error";
 		}
 
@@ -138,6 +140,7 @@ public class GCCconfigsHandler : MonoBehaviour
 					WWW www = new WWW(getPathFileInStreamingAsseth);
 					while (!www.isDone) { }
 					getStreamingAssethConfigs = www.text;
+					www.Dispose();
 				}
 				else
 					using (StreamReader sr = File.OpenText(getPathFileInStreamingAsseth))
@@ -187,7 +190,7 @@ public class GCCconfigsHandler : MonoBehaviour
 
 	public static string GetParamToString(string provider, string param)
 	{
-		string param_out = jsonNode[provider]["config"][param].ToString();
+		string param_out = (string)jsonNode[provider]["config"][param];
 		if (param_out == null)
 		{
 			param_out = "error";
@@ -208,8 +211,8 @@ public class GCCconfigsHandler : MonoBehaviour
 
 		int param_out;
 
-		// A missing parameter is logged and gives a default: 0 here, false, an empty string or an
-		// empty array in the other lookups.
+		// A missing parameter is logged and gives a default: 0 here, false, "error", an empty string
+		// or an empty array in the other lookups.
 		if (jsonNode2[provider]["config"][param] != null)
 		{
 			param_out = jsonNode2[provider]["config"][param].AsInt;

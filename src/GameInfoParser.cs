@@ -379,10 +379,9 @@ public class GameInfoParser : MonoBehaviour
         {
             if (characterData == gameInfo.characterInfo[character].characteristicinfo[i].type)
             {
-                // dataInfo is indexed with the characteristic's position i, not looked up by type.
-                // The result is right only when both lists hold the stats in the same order. A
-                // maxLevel of 0 divides by zero and returns NaN.
-                return (float)Mathf.Clamp(gameInfo.characterInfo[character].characteristicinfo[i].level + GameStats.GetUpdateData(character, characterData), 0, gameInfo.dataInfo[i].maxLevel) / (float)gameInfo.dataInfo[i].maxLevel;
+                // The maximum level is looked up by type in dataInfo. A maxLevel of 0 divides by
+                // zero and returns NaN.
+                return (float)Mathf.Clamp(gameInfo.characterInfo[character].characteristicinfo[i].level + GameStats.GetUpdateData(character, characterData), 0, GetMaxLevelDataFromCharacter(characterData)) / (float)GetMaxLevelDataFromCharacter(characterData);
             }
         }
         return 0;

@@ -466,7 +466,7 @@ public class GccParser : MonoBehaviour
 
     /// <summary>
     /// Mode names come from the JSON keys in order, so keys[i] must line up with currentJson[i]; a
-    /// key that is not a GameMode name makes Enum.Parse throw, ignoring case.
+    /// key that is not a GameMode name (case ignored) is skipped.
     /// </summary>
     private void InitRespectForGame(AMUtils.JSONNode currentJson, List<ModeRespectSettings> modeRespectSettings)
     {
@@ -475,7 +475,8 @@ public class GccParser : MonoBehaviour
         for(int i = 0; i < currentJson.Count; i++)
         {
             ModeRespectSettings mo = new ModeRespectSettings();
-            mo.modeName = (GameMode)Enum.Parse(typeof(GameMode), respectJSON.keys[i], true);
+            if (!Enum.TryParse(respectJSON.keys[i], true, out mo.modeName))
+                continue;
             for (int j = 0; j < currentJson[i].Count; j++)
             {
                 if (currentJson[i][j] != null)

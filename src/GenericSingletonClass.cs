@@ -25,7 +25,7 @@ public class GenericSingletonClass<T> : MonoBehaviour where T : Component {
 	}
 	
 	public virtual void Awake() {
-		if (instance == null) {
+		if (instance == null || instance == this) {
 			instance = this as T;
 			// The kept instance survives scene loads.
 			DontDestroyOnLoad(gameObject);

@@ -107,8 +107,10 @@ public class InternetManager : GenericSingletonClass<InternetManager>
 
 	public void InternetRequest(Action Impression, Action Success, Action Fail)
 	{
-		OnSuccess = Success;
-		OnFail = Fail;
+		// A check still pending answers this caller too.
+		bool pending = isProgress;
+		OnSuccess += Success;
+		OnFail += Fail;
 		OnImpression = Impression;
 		
 		InternetTestImpression();
@@ -128,7 +130,7 @@ public class InternetManager : GenericSingletonClass<InternetManager>
 					CheckInternetConnection();
 				}
 			}
-			else
+			else if (!pending)
 			{
 				if (isConnected)
 				{
@@ -176,6 +178,7 @@ public class InternetManager : GenericSingletonClass<InternetManager>
 			OnFail();
 			OnFail = null;
 		}
+		OnSuccess = null;
 
 		isConnected = false;
 		isProgress = false;
@@ -188,6 +191,7 @@ public class InternetManager : GenericSingletonClass<InternetManager>
 			OnSuccess();
 			OnSuccess = null;
 		}
+		OnFail = null;
 
 		isConnected = true;
 		isProgress = false;

@@ -35,8 +35,8 @@ public class InterstitialManager : MonoBehaviour
 	private bool success = false;
 	private bool staticOffer = false;
 
-	private int width = Screen.width;
-	private int height = Screen.height;
+	private int width;
+	private int height;
 
 	//Ads checks..
 	private bool adsReady = true;
@@ -363,15 +363,15 @@ public class InterstitialManager : MonoBehaviour
 				return false;
 			}
 
+			if (GameInfoParser.instance.gameInfo.paid)
+			{
+				return false;
+			}
+
 			if (firstReady)
 			{
 				firstReady = false;
 				return true;
-			}
-
-			if (GameInfoParser.instance.gameInfo.paid)
-			{
-				return false;
 			}
 
 			return true;

@@ -403,6 +403,19 @@ namespace Game.Tests
 			Assert.Equal(6, PlayerPrefs.GetInt("Achievement_JumpCount"));
 		}
 
+		[Fact]
+		public void SteamProgressCountsASlideOnceAfterTheLoadingSceneLedBackToTheTutorial()
+		{
+			Tutorial();
+			PanelManager.Instance.ClosePanel(typeof(GamePanel));
+			SceneManager.LoadScene("loading");
+			EngineHook.Frame();
+			Until(() => SceneManager.GetActiveScene().name == "FREERUN_GAME_UI");
+			Run("wait 3", "press Crouch", "wait 0.1", "release Crouch", "wait 1.5");
+			GameHost.Quit();
+			Assert.Equal(1, PlayerPrefs.GetInt("Achievement_SlideCount"));
+		}
+
 		// ------------------------------------------------------------------ rules
 
 		[Fact]

@@ -43,8 +43,9 @@ namespace Game.Tests
 			GCCconfigsHandler.jsonNode = null;
 		}
 
-		/// <summary>The server on the shipped data, offers at version 7 with Ads.Period 33 and a few plain parameters.</summary>
-		void StartServer()
+		/// <summary>The server on the shipped data, offers at version 7 with Ads.Period 33 and a few plain parameters;
+		/// the balance as given.</summary>
+		void StartServer(Action<JsonNode> balance = null)
 		{
 			string dir = Directory.CreateTempSubdirectory("gcc-data").FullName;
 			JsonNode offers = Read(Path.Combine(Out, "data", "offers.json"));
@@ -55,7 +56,9 @@ namespace Game.Tests
 			offers["config"]["On"] = true;
 			offers["config"]["Title"] = "Run";
 			File.WriteAllText(Path.Combine(dir, "offers.json"), offers.ToJsonString());
-			File.Copy(Path.Combine(Out, "data", "balance.json"), Path.Combine(dir, "balance.json"));
+			JsonNode balanceJson = Read(Path.Combine(Out, "data", "balance.json"));
+			balance?.Invoke(balanceJson);
+			File.WriteAllText(Path.Combine(dir, "balance.json"), balanceJson.ToJsonString());
 			server = ConfigServer.Program.Start(Port, dir);
 		}
 
@@ -76,7 +79,7 @@ namespace Game.Tests
 			Assert.Equal(12, GCCconfigsHandler.GetParamToInt("offers", "Count"));
 			Assert.Equal(0.25f, GCCconfigsHandler.GetParamFloat("offers", "Rate"));
 			Assert.True(GCCconfigsHandler.GetParamBool("offers", "On"));
-			Assert.Equal("\"Run\"", GCCconfigsHandler.GetParamToString("offers", "Title"));
+			Assert.Equal("Run", GCCconfigsHandler.GetParamToString("offers", "Title"));
 			Assert.Equal(Read(Path.Combine(Out, "data", "balance.json"))["config"]["MissionsPrice"].AsArray().Count,
 				GCCconfigsHandler.GetParamJSONArray("balance", "MissionsPrice").Count);
 
@@ -120,10 +123,37 @@ namespace Game.Tests
 			Assert.Equal(0, GCCconfigsHandler.GetParamToInt("balance", "NoSuchParam"));
 			Assert.Equal(0f, GCCconfigsHandler.GetParamFloat("balance", "NoSuchParam"));
 			Assert.False(GCCconfigsHandler.GetParamBool("offers", "NoSuchParam"));
-			Assert.Equal("", GCCconfigsHandler.GetParamToString("offers", "NoSuchParam"));
+			Assert.Equal("error", GCCconfigsHandler.GetParamToString("offers", "NoSuchParam"));
 			Assert.Equal(0, GCCconfigsHandler.GetParamJSONArray("balance", "NoSuchParam").Count);
 			Assert.Equal(0, GCCconfigsHandler.GetParamToInt("noSuchProvider", "InApp"));
 			Assert.Equal(0, GCCconfigsHandler.GetParamJSONArray("noSuchProvider", "MissionsPrice").Count);
+		}
+
+		[Fact]
+		public void ABalanceNamingAGameModeThisBuildDoesNotKnowIsStillAppliedToTheEnd()
+		{
+			StartServer(balance => balance["config"]["RespectForGame"]["NewMode"] = new JsonArray(1, 2, 3, 4));
+			GameHost.Start();
+			Assert.True(GccParser.Instance.isInitialized);
+			Assert.Equal(new[] { GameMode.TimeRace, GameMode.CheckpointRun }, GccParser.Instance.RespectForGameSettings.Select(m => m.modeName));
+		}
+
+		[Fact]
+		public void AnInternetManagerAskedForBeforeItsAwakeIsTheOneKeptAcrossScenes()
+		{
+			EngineHook.Reset();
+			InternetManager manager = null, asked = null;
+			EngineHook.Build(() =>
+			{
+				manager = new GameObject("InternetManager").AddComponent<InternetManager>();
+				asked = InternetManager.Instance;
+			});
+			EngineHook.RegisterScene("next", () => { });
+			UnityEngine.SceneManagement.SceneManager.LoadScene("next");
+			EngineHook.Frame();
+			Assert.Same(manager, asked);
+			Assert.True(manager != null);
+			Assert.Same(manager, InternetManager.Instance);
 		}
 
 		/// <summary>Asks the InternetManager and runs frames until it answers: true success, false fail.</summary>
@@ -148,6 +178,19 @@ namespace Game.Tests
 			Assert.True(Ask());
 			StopServer();
 			Assert.False(Ask());
+		}
+
+		[Fact]
+		public void TwoCallersAskingWhileTheCheckIsPendingBothGetItsAnswer()
+		{
+			GameHost.Start();
+			StartServer();
+			bool? first = null, second = null;
+			InternetManager.Instance.InternetRequest(() => first = true, () => first = false);
+			InternetManager.Instance.InternetRequest(() => second = true, () => second = false);
+			GameHost.Until(() => first != null && second != null);
+			Assert.True(first);
+			Assert.True(second);
 		}
 
 		[Fact]

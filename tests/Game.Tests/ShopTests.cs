@@ -334,6 +334,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void APaidGameShowsNoOfferOrAdEvenTheFirstTimeOneIsDue()
+		{
+			Boot();
+			GameInfoParser.instance.gameInfo.paid = true;
+			PanelManager.Instance.ClosePanel(typeof(FullScreenOfferPanel));
+			InterstitialManager.Instance.AddTimeForAllBanner(0.01f);
+			Thread.Sleep(20);
+			string[] open = PanelManager.Instance.OpenPanels.Select(p => p.GetType().Name).ToArray();
+			InterstitialManager.Instance.ShowInterstitial();
+			EngineHook.Run(0.5f);
+			Assert.Equal(open, PanelManager.Instance.OpenPanels.Select(p => p.GetType().Name));
+		}
+
+		[Fact]
 		public void TappedBuyButtonsOfTheShopAndTheOfferAreRefusedOrMeetNoInternet()
 		{
 			Boot();
