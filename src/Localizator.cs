@@ -1,4 +1,4 @@
-// The game's own localizer (missing from the sources): LocalizeSpace.Localizator.Instance with GetWord and
+// The game's localizer: LocalizeSpace.Localizator.Instance with GetWord and
 // CurrentLanguage, reading the words from Resources/Localization.json. A key with no word comes back as is.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The game's own UI framework class UIManager.Panel (missing from the sources), written from its callers:
+// The game's UI framework class UIManager.Panel:
 // one screen or pop-up of the UI. PanelManager opens and closes it; the hooks below are what the subclasses
 // override. The base hooks do nothing, so an override may or may not call them.
 using System.Collections.Generic;

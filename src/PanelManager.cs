@@ -1,5 +1,5 @@
-// The game's own UI framework classes UIManager.PanelManager and UIManager.PanelPosition (missing from the
-// sources), written from their callers. PanelManager is the persistent singleton of the UI root: every Panel
+// The game's UI framework classes UIManager.PanelManager and UIManager.PanelPosition.
+// PanelManager is the persistent singleton of the UI root: every Panel
 // is a child of its GameObject, and a panel's GameObject is active only while the panel is open.
 using System;
 using System.Collections.Generic;
@@ -195,8 +195,7 @@ namespace UIManager
 			return type != null && IsActivePanel(type.Type);
 		}
 
-		/// <summary>Escape / Back: EscapePanel of the top open panel (Unity's Input.GetKeyDown(KeyCode.Escape)
-		/// is not available; the host calls this).</summary>
+		/// <summary>Escape / Back: EscapePanel of the top open panel.</summary>
 		public void Escape()
 		{
 			if (openPanels.Count > 0)

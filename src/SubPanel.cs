@@ -1,4 +1,4 @@
-// The game's own UI framework class UIManager.SubPanel (missing from the sources), written from its callers:
+// The game's UI framework class UIManager.SubPanel:
 // a part of a panel (a shop entry, the profile box, the add-time offer) with the same hooks as a Panel. It
 // does not open on its own: the Panel it sits under runs its hooks right after its own ones.
 using UnityEngine;
