@@ -290,37 +290,37 @@ public class StagePanel : Panel
             // Best time is the level time scaled by the three-star percent. For example, 120 s ×
             // 0.5 gives 60 s and shows "01:00". Only minutes and seconds are printed, so a whole
             // hour is dropped.
-            System.TimeSpan t = System.TimeSpan.FromSeconds(info.timerSettings.time * GameInfoParser.instance.StarPercent(3));
-            string a = string.Format("{0:D2}:{1:D2}", t.Minutes, t.Seconds);
+            System.TimeSpan bestSpan = System.TimeSpan.FromSeconds(info.timerSettings.time * GameInfoParser.instance.StarPercent(3));
+            string bestTime = string.Format("{0:D2}:{1:D2}", bestSpan.Minutes, bestSpan.Seconds);
             // A stored time of zero or less counts as not yet played and shows "--:--".
             if (GameStats.GetCurrentTimeFromLevel(GameStats.GetLocation(), GameStats.GetSelectStage(GameStats.GetLocation()), GameStats.GetSelectLevel(GameStats.GetLocation())) <= 0)
             {
-                levelInfo.condition.text = LocalizeSpace.Localizator.Instance.GetWord("Best_time") + " <color=white><b>" + a + "</b></color>\n" +
+                levelInfo.condition.text = LocalizeSpace.Localizator.Instance.GetWord("Best_time") + " <color=white><b>" + bestTime + "</b></color>\n" +
                 LocalizeSpace.Localizator.Instance.GetWord("Current_time") + " <color=white><b>--:--</b></color>";
             }
             else
             {
-                System.TimeSpan t1 = System.TimeSpan.FromSeconds(GameStats.GetCurrentTimeFromLevel(GameStats.GetLocation(), GameStats.GetSelectStage(GameStats.GetLocation()), GameStats.GetSelectLevel(GameStats.GetLocation())));
-                string b = string.Format("{0:D2}:{1:D2}", t1.Minutes, t1.Seconds);
-                levelInfo.condition.text = LocalizeSpace.Localizator.Instance.GetWord("Best_time") + " <color=white><b>" + a + "</b></color>\n" +
-                LocalizeSpace.Localizator.Instance.GetWord("Current_time") + " <color=white><b>" + b + "</b></color>";
+                System.TimeSpan currentSpan = System.TimeSpan.FromSeconds(GameStats.GetCurrentTimeFromLevel(GameStats.GetLocation(), GameStats.GetSelectStage(GameStats.GetLocation()), GameStats.GetSelectLevel(GameStats.GetLocation())));
+                string currentTime = string.Format("{0:D2}:{1:D2}", currentSpan.Minutes, currentSpan.Seconds);
+                levelInfo.condition.text = LocalizeSpace.Localizator.Instance.GetWord("Best_time") + " <color=white><b>" + bestTime + "</b></color>\n" +
+                LocalizeSpace.Localizator.Instance.GetWord("Current_time") + " <color=white><b>" + currentTime + "</b></color>";
             }
         }
         else if (info.enemySettings.active)
         {
             // Target for enemy levels. For example, 10 points × (1 − 0.3) gives "7". A fractional
             // result prints with decimals.
-            string c = (info.pointSettings.pointForWin * (1f - GameInfoParser.instance.StarPercent(3))).ToString();
+            string bestDifference = (info.pointSettings.pointForWin * (1f - GameInfoParser.instance.StarPercent(3))).ToString();
             if (GameStats.GetCurrentDifferenceFromLevel(GameStats.GetLocation(), GameStats.GetSelectStage(GameStats.GetLocation()), GameStats.GetSelectLevel(GameStats.GetLocation())) <= 0)
             {
-                levelInfo.condition.text = LocalizeSpace.Localizator.Instance.GetWord("Best_difference_in_checkpoint_find") + " <color=white><b>" + c + "</b></color>\n" +
+                levelInfo.condition.text = LocalizeSpace.Localizator.Instance.GetWord("Best_difference_in_checkpoint_find") + " <color=white><b>" + bestDifference + "</b></color>\n" +
                 LocalizeSpace.Localizator.Instance.GetWord("Current_difference_in_checkpoint_find") + " <color=white><b>-</b></color>";
             }
             else
             {
-                string b = (GameStats.GetCurrentDifferenceFromLevel(GameStats.GetLocation(), GameStats.GetSelectStage(GameStats.GetLocation()), GameStats.GetSelectLevel(GameStats.GetLocation()))).ToString();
-                levelInfo.condition.text = LocalizeSpace.Localizator.Instance.GetWord("Best_difference_in_checkpoint_find") + " <color=white><b>" + c + "</b></color>\n" +
-                LocalizeSpace.Localizator.Instance.GetWord("Current_difference_in_checkpoint_find") + " <color=white><b>" + b + "</b></color>";
+                string currentDifference = (GameStats.GetCurrentDifferenceFromLevel(GameStats.GetLocation(), GameStats.GetSelectStage(GameStats.GetLocation()), GameStats.GetSelectLevel(GameStats.GetLocation()))).ToString();
+                levelInfo.condition.text = LocalizeSpace.Localizator.Instance.GetWord("Best_difference_in_checkpoint_find") + " <color=white><b>" + bestDifference + "</b></color>\n" +
+                LocalizeSpace.Localizator.Instance.GetWord("Current_difference_in_checkpoint_find") + " <color=white><b>" + currentDifference + "</b></color>";
             }
         }
         else
