@@ -45,9 +45,9 @@ public class BarPool : MonoBehaviour
 		if (Prefab) 
 		{
 			//if there are no free object it create else find free
-			if (obj (id) != null) 
+			if (FreeObject (id) != null) 
 			{
-				Bar = obj (id);
+				Bar = FreeObject (id);
 				Bar.transform.SetParent (place);
 			} else 
 			{
@@ -141,7 +141,7 @@ public class BarPool : MonoBehaviour
 	/// <summary>
 	/// Returns the first free object of the id, or null when every object is busy.
 	/// </summary>
-	protected GameObject obj(int id)
+	protected GameObject FreeObject(int id)
 	{
 		//Search for a free object
 		for (int k = 0; k < objectPools.Count; k++)
@@ -164,11 +164,11 @@ public class BarPool : MonoBehaviour
 	/// Objects are only deactivated, never destroyed, so they return to the pool through
 	/// Employment.
 	/// </summary>
-	public virtual void DestroyBar(GameObject go, float speed)
+	public virtual void DestroyBar(GameObject go, float delay)
 	{
 		if (go)
 		{
-			StartCoroutine(delay(go, speed));	
+			StartCoroutine(DeactivateAfter(go, delay));	
 		}
 	}
 
@@ -180,9 +180,9 @@ public class BarPool : MonoBehaviour
 		}
 	}
 
-	protected virtual IEnumerator delay(GameObject go, float speed)
+	protected virtual IEnumerator DeactivateAfter(GameObject go, float delay)
 	{
-		yield return new WaitForSeconds(speed);
+		yield return new WaitForSeconds(delay);
 		go.SetActive (false);
 	}
 
