@@ -39,7 +39,7 @@ public class LevelInfoPool : BarPool
 	/// </summary>
 	private void Review()
 	{
-		StartCoroutine (CallAction (Delay, 0.1f));
+		StartCoroutine (CallAction (ChangePageIfSelected, 0.1f));
 	}
 	private void StartReview()
 	{
@@ -54,7 +54,7 @@ public class LevelInfoPool : BarPool
 			action ();
 		}
 	}
-	private void Delay()
+	private void ChangePageIfSelected()
 	{
 		if (GameStats.GetSelectStage(GameStats.GetLocation()) == currentStage)
 		{
