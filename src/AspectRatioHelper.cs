@@ -11,21 +11,20 @@ public class AspectRatioHelper : MonoBehaviour {
     private Image img                   ;
     void Awake()
     {
-        Do();
+        FitToSprite();
     }
-    void Do()
+    void FitToSprite()
     {
          fitter = GetComponent<AspectRatioFitter>();
          img = GetComponent<Image>();
         if (img.sprite != null)
         {
             // A 200x100 sprite gives a ratio of 2.
-            float aspect = img.sprite.rect.width / img.sprite.rect.height;
-            fitter.aspectRatio = aspect;
+            fitter.aspectRatio = img.sprite.rect.width / img.sprite.rect.height;
         }
     }
     void Update()
     {
-        if (Application.isEditor) Do();
+        if (Application.isEditor) FitToSprite();
     }
 }
