@@ -196,7 +196,7 @@ public class CustomeSteamAchievement : MonoBehaviour
 
 
         // The previous scene is remembered so the next switch to loading knows what to
-        // unsubscribe; whether it is a game scene is kept now, as the lookups above find only
+        // unsubscribe; whether it is a game scene is kept too, as the lookups above find only
         // loaded scenes.
         LastSceneIndex = arg1.buildIndex;
         LastSceneGame = arg1.buildIndex == GameIndex || arg1.buildIndex == HangarIndex || arg1.buildIndex == DepotIndex;

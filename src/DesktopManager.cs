@@ -1,6 +1,5 @@
-// The game's own DesktopManager (missing from the sources), written from its callers: tells the camera
-// whether the game runs with mobile (touch) or desktop controls. Set per build in the scene; false (desktop)
-// by default.
+// Tells the camera whether the game runs with mobile (touch) or desktop controls. Set per build in the
+// scene; false (desktop) by default.
 using UnityEngine;
 
 public class DesktopManager : MonoBehaviour
