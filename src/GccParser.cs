@@ -21,7 +21,7 @@ public class GccParser : MonoBehaviour
     /// Language codes looked up in every ButtonText object; a language not listed here is ignored
     /// even if the JSON has it.
     /// </summary>
-    private string[] array = {"EN", "RU", "PT", "ES", "ZH", "DE", "IT", "FR", "JA"};
+    private string[] languages = {"EN", "RU", "PT", "ES", "ZH", "DE", "IT", "FR", "JA"};
 
     /// <summary>
     /// Searches the scene on every access, so callers that read it in a loop pay for a scene search
@@ -319,13 +319,13 @@ public class GccParser : MonoBehaviour
             {
                 AdsSettings.buttonText.Clear();
                 var buttonText = AMUtils.JSON.Parse(currentJson["ButtonText"].ToString());
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < languages.Length; i++)
                 {
-                    if (buttonText[array[i]] != null)
+                    if (buttonText[languages[i]] != null)
                     {
                         ButtonTextSettings texts = new ButtonTextSettings();
-                        texts.language = array[i];
-                        texts.value = (string)buttonText[array[i]];
+                        texts.language = languages[i];
+                        texts.value = (string)buttonText[languages[i]];
                         AdsSettings.buttonText.Add(texts);
                     }
                 }
@@ -347,13 +347,13 @@ public class GccParser : MonoBehaviour
             {
                 offerSettings.buttonText.Clear();
                 var buttonText = AMUtils.JSON.Parse(currentJson["ButtonText"].ToString());
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < languages.Length; i++)
                 {
-                    if (buttonText[array[i]] != null)
+                    if (buttonText[languages[i]] != null)
                     {
                         ButtonTextSettings texts = new ButtonTextSettings();
-                        texts.language = array[i];
-                        texts.value = (string)buttonText[array[i]];
+                        texts.language = languages[i];
+                        texts.value = (string)buttonText[languages[i]];
                         offerSettings.buttonText.Add(texts);
                     }
                 }
@@ -372,13 +372,13 @@ public class GccParser : MonoBehaviour
             {
                 offerSettings.buttonText.Clear();
                 var buttonText = AMUtils.JSON.Parse(currentJson["ButtonText"].ToString());
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < languages.Length; i++)
                 {
-                    if (buttonText[array[i]] != null)
+                    if (buttonText[languages[i]] != null)
                     {
                         ButtonTextSettings texts = new ButtonTextSettings();
-                        texts.language = array[i];
-                        texts.value = (string)buttonText[array[i]];
+                        texts.language = languages[i];
+                        texts.value = (string)buttonText[languages[i]];
                         offerSettings.buttonText.Add(texts);
                     }
                 }
@@ -408,13 +408,13 @@ public class GccParser : MonoBehaviour
             {
                 offerSettings.buttonText.Clear();
                 var buttonText = AMUtils.JSON.Parse(currentJson["ButtonText"].ToString());
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < languages.Length; i++)
                 {
-                    if (buttonText[array[i]] != null)
+                    if (buttonText[languages[i]] != null)
                     {
                         ButtonTextSettings texts = new ButtonTextSettings();
-                        texts.language = array[i];
-                        texts.value = (string)buttonText[array[i]];
+                        texts.language = languages[i];
+                        texts.value = (string)buttonText[languages[i]];
                         offerSettings.buttonText.Add(texts);
                     }
                 }
@@ -474,17 +474,17 @@ public class GccParser : MonoBehaviour
         JSONObject respectJSON = new JSONObject(currentJson.ToString(), false);
         for(int i = 0; i < currentJson.Count; i++)
         {
-            ModeRespectSettings mo = new ModeRespectSettings();
-            if (!Enum.TryParse(respectJSON.keys[i], true, out mo.modeName))
+            ModeRespectSettings modeRespect = new ModeRespectSettings();
+            if (!Enum.TryParse(respectJSON.keys[i], true, out modeRespect.modeName))
                 continue;
             for (int j = 0; j < currentJson[i].Count; j++)
             {
                 if (currentJson[i][j] != null)
                 {
-                    mo.respect.Add((int)currentJson[i][j]);
+                    modeRespect.respect.Add((int)currentJson[i][j]);
                 }
             }
-            modeRespectSettings.Add(mo);
+            modeRespectSettings.Add(modeRespect);
         }
     }
 
