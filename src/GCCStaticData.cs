@@ -109,34 +109,34 @@ public static class GCCStaticData
 	// парсинг файла с StreamingAsseths
 	public static void parse_app_config()
 	{
-		string str12 = string.Empty;
-		string path2 = Path.Combine(Application.streamingAssetsPath, "app_config.json");
+		string appConfigText = string.Empty;
+		string path = Path.Combine(Application.streamingAssetsPath, "app_config.json");
 		// Where streamingAssetsPath is a URL, files cannot be opened directly. The file is fetched
 		// with WWW and waited for on this thread.
-		if (path2.Contains("://"))
+		if (path.Contains("://"))
 		{
-			WWW www = new WWW(path2);
+			WWW www = new WWW(path);
 			while (!www.isDone) { }
-			str12 = www.text;
+			appConfigText = www.text;
 		}
 		else
-			using (StreamReader sr = File.OpenText(path2))
-				str12 = sr.ReadToEnd();
+			using (StreamReader sr = File.OpenText(path))
+				appConfigText = sr.ReadToEnd();
 
 
-		var acs1 = JSON.Parse(str12);
+		var appConfig = JSON.Parse(appConfigText);
 
 
 		// запихиваю провайдеров из файла в ArrayList
-		int getOptionsAcsCount = acs1["acs"]["options"].Count;
+		int getOptionsAcsCount = appConfig["acs"]["options"].Count;
 		for (int i = 0; i < getOptionsAcsCount; i++)
 		{
-			string provider = (string)acs1["acs"]["options"][i]["provider"];
+			string provider = (string)appConfig["acs"]["options"][i]["provider"];
 			GCCStaticData.listProvider.Add(provider);
 		}
 
 		// запихиваю опции из файла в options_acs
-		string options_acs_STRING = acs1["acs"]["options"].ToString();
+		string options_acs_STRING = appConfig["acs"]["options"].ToString();
 
 		if (options_acs_STRING == null)
 		{
@@ -151,7 +151,7 @@ public static class GCCStaticData
 
 
 		// запихиваю reserve_acs_domain из файла в reserve_acs_domain
-		string reserve_acs_domain_STRING = (string)acs1["acs"]["reserve_acs_domain"];
+		string reserve_acs_domain_STRING = (string)appConfig["acs"]["reserve_acs_domain"];
 		// A missing domain is stored as the string "error", not left empty, and the request URL is
 		// then built from it.
 		if (reserve_acs_domain_STRING == null)
@@ -166,7 +166,7 @@ public static class GCCStaticData
 
 
 		// запихиваю main_acs_domain из файла в main_acs_domain
-		string main_acs_domain_STRING = (string)acs1["acs"]["main_acs_domain"];
+		string main_acs_domain_STRING = (string)appConfig["acs"]["main_acs_domain"];
 
 		if (main_acs_domain_STRING == null)
 		{

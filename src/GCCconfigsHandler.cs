@@ -170,10 +170,10 @@ public class GCCconfigsHandler : MonoBehaviour
 
 				// Indexed by position: the i-th top-level node must belong to the i-th provider
 				// from app_config.
-				string STRiNG = (string)stringToJSonNode[i]["version"];
+				string version = (string)stringToJSonNode[i]["version"];
 
 				// A duplicate provider name throws here.
-				gccParams.Add(GCCStaticData.listProvider[i].ToString(), STRiNG);
+				gccParams.Add(GCCStaticData.listProvider[i].ToString(), version);
 			}
 
 			AnalytiAll.EventManager.LogEvent("init balancer", gccParams);
