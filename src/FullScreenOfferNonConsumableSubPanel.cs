@@ -28,14 +28,12 @@ public class FullScreenOfferNonConsumableSubPanel : NonConsumableSubPanel
         {
             // The localized text must contain a {0} placeholder, which receives the coloured
             // percent string.
-            string moreSpeedText = string.Format(Localizator.Instance.GetWord("MoreSpeed"), percent);
-            moreSpeed.text = moreSpeedText;
+            moreSpeed.text = string.Format(Localizator.Instance.GetWord("MoreSpeed"), percent);
         }
 
         if (moreMastery != null)
         {
-            string moreMasteryText = string.Format(Localizator.Instance.GetWord("MoreMastery"), percent);
-            moreMastery.text = moreMasteryText;
+            moreMastery.text = string.Format(Localizator.Instance.GetWord("MoreMastery"), percent);
         }
     }
 }

@@ -80,13 +80,11 @@ public class FullScreenOfferPanel : Panel
         }
         if (moreSpeed != null)
         {
-            string MoreSpeed = string.Format(Localizator.Instance.GetWord("MoreSpeed"), percent);
-            moreSpeed.text = MoreSpeed;
+            moreSpeed.text = string.Format(Localizator.Instance.GetWord("MoreSpeed"), percent);
         }
         if (moreMastery != null)
         {
-            string MoreMastery = string.Format(Localizator.Instance.GetWord("MoreMastery"), percent);
-            moreMastery.text = MoreMastery;
+            moreMastery.text = string.Format(Localizator.Instance.GetWord("MoreMastery"), percent);
         }
         Analytics.FullScreenOfferShow();
         MusicActivate();
