@@ -1,7 +1,6 @@
-// The game's own AudioManager (missing from the sources), written from its callers: the persistent sound
-// player. Music is one looping AudioSource whose clip follows the MusicID "snapshot" applied; sounds are
-// one-shots on a second AudioSource. Volumes start from the saved GameStats values. There is no sound card:
-// the sources keep their clip and volume, and the last sound played is kept in LastPlayed.
+// The persistent sound player. Music is one looping AudioSource whose clip follows the MusicID "snapshot"
+// applied; sounds are one-shots on a second AudioSource. Volumes start from the saved GameStats values, and
+// the last sound played is kept in LastPlayed.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,5 @@
-// The game's own checkpoint (missing from the sources): a trigger volume of the level scene that tells
-// ModelManager which character entered it. Needs a trigger collider on the same object.
+// A trigger volume of the level scene that tells ModelManager which character entered it. Needs a trigger
+// collider on the same object.
 using UnityEngine;
 
 public class CheckPoint : MonoBehaviour
