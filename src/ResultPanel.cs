@@ -64,9 +64,7 @@ public class ResultPanel : UIManager.Panel
         currentLocation = GameStats.GetLocation();
         currentStage = GameStats.GetStage(currentLocation);
         currentLevel = GameStats.GetLevel(currentLocation);
-        int _char = GameStats.GetCharacter();
-        int _skin = GameStats.GetSkin(GameStats.GetCharacter());
-        newLevelPanel.character.sprite = GameInfoParser.instance.GetSkinIcon((Characters)_char, (Skins)_skin);
+        newLevelPanel.character.sprite = GameInfoParser.instance.GetSkinIcon((Characters)GameStats.GetCharacter(), (Skins)GameStats.GetSkin(GameStats.GetCharacter()));
         newLevelPanel.character.SetNativeSize();
         // The win flag and star count come from GameInfoParser, set by gameplay; HidePanel clears
         // them so a later show without a new result reads as a loss with zero stars.
@@ -469,7 +467,7 @@ public class ResultPanel : UIManager.Panel
         {
             startValue = (value + addExpValue - GameInfoParser.instance.TotalExperience(level));
             newLevelPanel.anim.SetTrigger("Active");
-            ChangeProgress((float)value / (float)GameInfoParser.instance.TotalExperience(level));
+            ChangeProgress((float)value / GameInfoParser.instance.TotalExperience(level));
             ChangeExp(new Vector2(value, GameInfoParser.instance.TotalExperience(level)));
             AudioManager.Instance.PlayLvlUp();
             ChangeLevel(level);
