@@ -75,7 +75,6 @@ public class ParticleEffect : MonoBehaviour {
 	public bool isPlaying()
 	{
 		//check the particle system or animator is playing
-		bool value = true;
 		if (particleState.Count > 0 && particleState[0])
 		{
 			return particleState [0].isPlaying;
@@ -83,7 +82,7 @@ public class ParticleEffect : MonoBehaviour {
 		else
 		if (animatorState.Count > 0 && animatorState [0] != null)
 		{
-			return animatorState [0].GetBool ("Play") == value;
+			return animatorState [0].GetBool ("Play");
 		}
 		return false;
 	}	
