@@ -1,8 +1,8 @@
-// The game's own AIController (missing from the sources), written from PlayerController's calls: the
-// rival's input. GetSpeed gives a forward input drawn from the level's EnemyBehaviour speed range (drawn
-// again every few seconds); GetJump is true when its detectors see a gap or a ray sees an obstacle ahead; GetCrouch
-// when its crouch detector sees something at head height. PlayerController gives the rival no turning
-// input, so the AI turns it toward the nearest active checkpoint itself.
+// The rival's input, read by PlayerController. GetSpeed gives a forward input drawn from the level's
+// EnemyBehaviour speed range (drawn again every few seconds); GetJump is true when its detectors see a gap
+// or a ray sees an obstacle ahead; GetCrouch when its crouch detector sees something at head height.
+// PlayerController gives the rival no turning input, so the AI turns it toward the nearest active
+// checkpoint itself.
 using UnityEngine;
 
 public class AIController : MonoBehaviour

@@ -1,5 +1,4 @@
-// The game's own ActionEvents (missing from the sources), written from its callers: the parkour moves a
-// character performs, raised to whoever listens (the Steam achievement counters).
+// The parkour moves a character performs, raised to whoever listens (the Steam achievement counters).
 using System;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
-// The game's own AnimationOverridesController (missing from the sources), written from StateController's
-// call ApplyOverrides(animationName, clip): puts clip in the slot named animationName of an override
-// controller made once over the character's animator controller.
+// ApplyOverrides(animationName, clip), called by StateController and BaseAnimation, puts clip in the slot
+// named animationName of an override controller made once over the character's animator controller.
 using UnityEngine;
 
 public class AnimationOverridesController : MonoBehaviour

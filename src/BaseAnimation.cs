@@ -1,9 +1,8 @@
-// The game's own BaseAnimation (missing from the sources), written from its callers: one parkour move of a
-// character. PlayerController asks each move HasRunAnimation() (does the obstacle ahead, as the detectors
-// last read it, fit this move?), takes the fitting ones of the highest Priority and calls RunAnimation():
-// the move's clip is put in the animator through the override controller, its trigger is set, the body is
-// given the move's velocity and the move is reported (onAnimationPlayingState, ActionEvents.PlayerAction)
-// until the animator has entered and left the move's state.
+// One parkour move of a character. PlayerController asks each move HasRunAnimation() (does the obstacle
+// ahead, as the detectors last read it, fit this move?), takes the fitting ones of the highest Priority and
+// calls RunAnimation(): the move's clip is put in the animator through the override controller, its trigger
+// is set, the body is given the move's velocity and the move is reported (onAnimationPlayingState,
+// ActionEvents.PlayerAction) until the animator has entered and left the move's state.
 using UnityEngine;
 
 public class BaseAnimation : MonoBehaviour

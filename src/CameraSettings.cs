@@ -1,6 +1,5 @@
-// The game's own CameraSettings (missing from the sources), written from its caller VirtualCameraManager:
-// a data asset (Resources/CameraSettings.json) with the follow camera's running, obstacle and idle-orbit
-// settings.
+// A data asset (Resources/CameraSettings.json) with the follow camera's running, obstacle and idle-orbit
+// settings, read by VirtualCameraManager.
 using System;
 using UnityEngine;
 

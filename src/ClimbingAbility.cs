@@ -1,7 +1,6 @@
-// The game's own ClimbingAbility (missing from the sources), written from its callers: it hears
-// StateEvent.ClimbChanged (raised by the animator's climb states) to hang the character on a high ledge
-// and let go of it; while the animator plays "Climb Up" it lifts the body onto the ledge; Drop() lets go
-// (PlayerController calls it when crouch is pressed while climbing).
+// Hears StateEvent.ClimbChanged (raised by the animator's climb states) to hang the character on a high
+// ledge and let go of it; while the animator plays "Climb Up" it lifts the body onto the ledge; Drop() lets
+// go (PlayerController calls it when crouch is pressed while climbing).
 using UnityEngine;
 
 public class ClimbingAbility : MonoBehaviour

@@ -1,7 +1,6 @@
-// The game's own ClimbingSide (missing from the sources), written from its callers: it hears
-// StateEvent.ClingChanged to hang the character on the side of a ledge and let go, and PlayerController
-// calls OnJumpSidePressed() when jump is pressed while climbing: a jump sideways along the ledge, to the
-// side of the horizontal input.
+// Hears StateEvent.ClingChanged to hang the character on the side of a ledge and let go, and
+// PlayerController calls OnJumpSidePressed() when jump is pressed while climbing: a jump sideways along the
+// ledge, to the side of the horizontal input.
 using Luminosity.IO;
 using UnityEngine;
 

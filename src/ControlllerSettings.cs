@@ -1,7 +1,5 @@
-// The game's own ControlllerSettings (three l's, as its callers spell it; missing from the sources),
-// written from its callers: the look sensitivity of the scene's player controls. It exists only in the
-// scenes that have player controls; it starts from the saved GameStats values and the options slider
-// changes it while it lives.
+// The look sensitivity of the scene's player controls. It exists only in the scenes that have player
+// controls; it starts from the saved GameStats values and the options slider changes it while it lives.
 using UnityEngine;
 
 public class ControlllerSettings : MonoBehaviour

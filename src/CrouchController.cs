@@ -1,6 +1,6 @@
-// The game's own CrouchController (missing from the sources), written from PlayerController's calls:
-// Active() while the crouch button is held, Deactive() otherwise. Crouching halves the capsule and sets
-// the animator's crouch bool; standing up waits while the crouch detector sees something overhead.
+// PlayerController calls Active() while the crouch button is held, Deactive() otherwise. Crouching halves
+// the capsule and sets the animator's crouch bool; standing up waits while the crouch detector sees
+// something overhead.
 using UnityEngine;
 
 public class CrouchController : MonoBehaviour

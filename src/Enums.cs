@@ -1,6 +1,5 @@
-// The game's own enums (missing from the sources), with the members the code names. Characters and Skins
-// have one member per character / skin of Resources/GameInfo.json (the code counts them with
-// Enum.GetValues and casts indexes to them); Skin1 = 0 is the skin every character starts with.
+// Characters and Skins have one member per character / skin of Resources/GameInfo.json (the code counts
+// them with Enum.GetValues and casts indexes to them); Skin1 = 0 is the skin every character starts with.
 
 public enum Characters
 {
@@ -38,7 +37,7 @@ public enum LocationStatus
     Vip
 }
 
-// No member is named by the code; the rival's difficulty is left at its default.
+// The rival's difficulty (EnemyBehaviour.difficulty); no level sets one, so it stays at its default.
 public enum Difficulties
 {
 }

@@ -1,5 +1,5 @@
-// The game's own GridAbility (missing from the sources): climbing a grid (a climbable fence) works like a
-// ladder, found by the grid detector instead of the ladder detector.
+// Climbing a grid (a climbable fence) works like a ladder, found by the grid detector instead of the ladder
+// detector.
 public class GridAbility : LadderAbility
 {
     protected override LadderDetector Detector

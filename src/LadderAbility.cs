@@ -1,6 +1,6 @@
-// The game's own LadderAbility (missing from the sources): puts the character on a ladder when its ladder
-// detector sees one while it runs forward into it, and takes it off when the detector loses the ladder
-// (top or bottom reached). On the ladder MoveAbility moves the body up and down with the forward input.
+// Puts the character on a ladder when its ladder detector sees one while it runs forward into it, and takes
+// it off when the detector loses the ladder (top or bottom reached). On the ladder MoveAbility moves the
+// body up and down with the forward input.
 using UnityEngine;
 
 public class LadderAbility : MonoBehaviour

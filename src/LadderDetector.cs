@@ -1,6 +1,5 @@
-// The game's own LadderDetector (missing from the sources), written from its callers: PlayerController
-// and the ladder/grid abilities read isCheck, true while a box in front of the character overlaps a
-// collider on the ladder (or grid) layers.
+// PlayerController and the ladder/grid abilities read isCheck, true while a box in front of the character
+// overlaps a collider on the ladder (or grid) layers.
 using UnityEngine;
 
 public class LadderDetector : MonoBehaviour

@@ -1,7 +1,6 @@
-// The game's own ModelManager (missing from the sources), written from its callers in src/: the controller
-// of a level scene. It spawns the player and, where the level has one, the rival from the GameInfo prefabs,
-// keeps the level's checkpoints and raises the static events the game panel, the states and the controllers
-// listen to.
+// The controller of a level scene. It spawns the player and, where the level has one, the rival from the
+// GameInfo prefabs, keeps the level's checkpoints and raises the static events the game panel, the states
+// and the controllers listen to.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

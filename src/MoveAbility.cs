@@ -1,8 +1,7 @@
-// The game's own MoveAbility (missing from the sources), written from PlayerController's call
-// MoveChar(horizontal, vertical, rotation): runs and turns the body through its Rigidbody velocity. The
-// input already carries the character's speed bonus (PlayerController adds the Speed characteristic to
-// forward input; the rival's AIController gives its own speed), so moveSpeed is metres per second per
-// unit of input.
+// PlayerController's MoveChar(horizontal, vertical, rotation) runs and turns the body through its Rigidbody
+// velocity. The input already carries the character's speed bonus (PlayerController adds the Speed
+// characteristic to forward input; the rival's AIController gives its own speed), so moveSpeed is metres
+// per second per unit of input.
 using UnityEngine;
 
 public class MoveAbility : MonoBehaviour

@@ -1,5 +1,4 @@
-// The game's own ObjectDetectorSettings (missing from the sources), written from ObjectDetector.cs: the
-// data asset with the scan's parameters (src/Resources/ObjectDetectorSettings.json).
+// The data asset with ObjectDetector's scan parameters (src/Resources/ObjectDetectorSettings.json).
 using UnityEngine;
 
 public class ObjectDetectorSettings : ScriptableObject

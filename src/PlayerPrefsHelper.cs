@@ -1,5 +1,5 @@
-// The game's own save helper (missing from the sources): a plain pass-through to UnityEngine.PlayerPrefs,
-// keys unchanged (GameStats writes "NoAds" raw with PlayerPrefs and reads it back here), bools as 0/1.
+// The save helper: a plain pass-through to UnityEngine.PlayerPrefs, keys unchanged (GameStats writes
+// "NoAds" raw with PlayerPrefs and reads it back here), bools as 0/1.
 using UnityEngine;
 
 public static class PlayerPrefsHelper

@@ -1,5 +1,4 @@
-// The game's own RoundGridAbility (missing from the sources): climbing a round grid works like a ladder,
-// found by the round grid detector.
+// Climbing a round grid works like a ladder, found by the round grid detector.
 public class RoundGridAbility : LadderAbility
 {
     protected override LadderDetector Detector
