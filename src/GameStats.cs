@@ -319,9 +319,7 @@ public class GameStats
 
 	public static int GetSkillPoint()
 	{
-		int result = PlayerPrefsHelper.GetInt("SkillPoint", 0);
-
-		return result; 
+		return PlayerPrefsHelper.GetInt("SkillPoint", 0);
 	}
 
 	public static void SetProfileExp(int exp)
@@ -355,23 +353,22 @@ public class GameStats
 	public static string RespectTextFormat(string value)
 	{
 		string text = string.Empty;
-		bool flag = false;
+		bool pastLeadingZeros = false;
 		for (int i = 0; i < value.Length; i++)
 		{
 			if (value[i] != '0')
 			{
 				// Once the first non-zero digit has been seen, every later zero is kept plain, so
 				// the zero inside "1020" is never greyed.
-				if (!flag)
+				if (!pastLeadingZeros)
 				{
-					flag = true;
+					pastLeadingZeros = true;
 				}
 				text += value[i];
 			}
-			else if (!flag)
+			else if (!pastLeadingZeros)
 			{
-				string str = text;
-				text = str + "<color=grey>" + value[i] + "</color>";
+				text += "<color=grey>" + value[i] + "</color>";
 			}
 			else
 			{
