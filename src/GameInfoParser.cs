@@ -570,7 +570,7 @@ public class GameInfoParser : MonoBehaviour
     {
         string money = currency.ToString();
         string result = string.Empty;
-        string result2 = string.Empty;
+        string formatted = string.Empty;
         for (int i = money.Length - 1; i >= 0; i--)
         {
             if ((money.Length - 1 - i) % 3 == 0)
@@ -580,44 +580,34 @@ public class GameInfoParser : MonoBehaviour
 
         for (int i = result.Length - 1; i >= 0; i--)
         {
-            result2 = result2 + result[i];
+            formatted = formatted + result[i];
         }
-        return result2;
+        return formatted;
     }
 
     public string GetStageStringPrice(int location, int stage)
     {
-        string result = string.Empty;
-        result = "respect " + CurrencyFormat(Locations[location].missionsInfo[stage].respectPrice) + "  /   star " + Locations[location].missionsInfo[stage].starPrice;
-        return result;
+        return "respect " + CurrencyFormat(Locations[location].missionsInfo[stage].respectPrice) + "  /   star " + Locations[location].missionsInfo[stage].starPrice;
     }
 
     public string GetStageStringPriceRespect(int location, int stage)
     {
-        string result = string.Empty;
-        result = "respect " + CurrencyFormat(Locations[location].missionsInfo[stage].respectPrice);
-        return result;
+        return "respect " + CurrencyFormat(Locations[location].missionsInfo[stage].respectPrice);
     }
 
     public string GetStageStringPriceStar(int location, int stage)
     {
-        string result = string.Empty;
-        result = "star " + Locations[location].missionsInfo[stage].starPrice;
-        return result;
+        return "star " + Locations[location].missionsInfo[stage].starPrice;
     }
 
     public int GetStagePrice(int location, int stage)
     {
-        int result = 0;
-        result = Locations[location].missionsInfo[stage].respectPrice;
-        return result;
+        return Locations[location].missionsInfo[stage].respectPrice;
     }
 
     public int GetStageStarPrice(int location, int stage)
     {
-        int result = 0;
-        result = Locations[location].missionsInfo[stage].starPrice;
-        return result;
+        return Locations[location].missionsInfo[stage].starPrice;
     }
 
     #endregion
