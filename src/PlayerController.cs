@@ -27,7 +27,7 @@ public class PlayerController : MonoBehaviour
     /// <summary>
     /// Speed bonus from the character data, added to positive forward input.
     /// </summary>
-    private float val = 1;
+    private float speedBonus = 1;
 
     private const float speed = 5;
     private const float rotationSpeed = 3;
@@ -77,7 +77,7 @@ public class PlayerController : MonoBehaviour
 
     private void Start()
     {
-        val = GameInfoParser.instance.GetCharacteristicInfoData(
+        speedBonus = GameInfoParser.instance.GetCharacteristicInfoData(
             (Characters)GameStats.GetCharacter(), CharacterData.Speed);
     }
 
@@ -176,7 +176,6 @@ public class PlayerController : MonoBehaviour
             if (index != -1)
             {
                 string anim = HighAnimationControllers[index].name;
-                int Atype = HighAnimationControllers[index].IndexCurrentSelectAnimation;
 
                 OnChangeAnimation(anim);
                 HighAnimationControllers[index].RunAnimation();
@@ -204,7 +203,6 @@ public class PlayerController : MonoBehaviour
             if (index != -1)
             {
                 string anim = LowAnimationControllers[index].name;
-                int Atype = LowAnimationControllers[index].IndexCurrentSelectAnimation;
 
                 OnChangeAnimation(anim);
                 LowAnimationControllers[index].RunAnimation();
@@ -247,21 +245,18 @@ public class PlayerController : MonoBehaviour
             {
                 poolPriorityAnimationTargetIndexs.Clear();
                 priority = animationControllers[index].Priority;
-                int value = poolAnimationTargetIndexs[i];
-                poolPriorityAnimationTargetIndexs.Add(value);
+                poolPriorityAnimationTargetIndexs.Add(index);
             }
             else if (animationControllers[index].Priority == priority)
             {
-                int value = poolAnimationTargetIndexs[i];
-                poolPriorityAnimationTargetIndexs.Add(value);
+                poolPriorityAnimationTargetIndexs.Add(index);
             }
         }
 
         if (poolPriorityAnimationTargetIndexs.Count > 0)
         {
             int random = UnityEngine.Random.Range(0, poolPriorityAnimationTargetIndexs.Count);
-            int index = poolPriorityAnimationTargetIndexs[random];
-            return index;
+            return poolPriorityAnimationTargetIndexs[random];
         }
         else
         {
@@ -295,10 +290,10 @@ public class PlayerController : MonoBehaviour
             }
             else
             {
-                // Positive input gets the speed bonus, e.g. 1 plus val 0.5 gives 1.5; backward
+                // Positive input gets the speed bonus, e.g. 1 plus speedBonus 0.5 gives 1.5; backward
                 // input is left unchanged.
                 vertical = InputManager.GetAxis("Vertical", PlayerID.One) > 0 
-                    ? InputManager.GetAxis("Vertical", PlayerID.One) + val : InputManager.GetAxis("Vertical", PlayerID.One);
+                    ? InputManager.GetAxis("Vertical", PlayerID.One) + speedBonus : InputManager.GetAxis("Vertical", PlayerID.One);
             }
             horizontal = InputManager.GetAxis("Horizontal", PlayerID.One);
             rotation = InputManager.GetAxis("LookHorizontal", PlayerID.One);
@@ -308,7 +303,7 @@ public class PlayerController : MonoBehaviour
             horizontal = 0;
             rotation = InputManager.GetAxis("Horizontal", PlayerID.One) * rotationSpeed;
             float vert = InputManager.GetAxis("Vertical", PlayerID.One) > 0 
-                ? InputManager.GetAxis("Vertical", PlayerID.One) + val : InputManager.GetAxis("Vertical", PlayerID.One);
+                ? InputManager.GetAxis("Vertical", PlayerID.One) + speedBonus : InputManager.GetAxis("Vertical", PlayerID.One);
             if (vert > vertical && InputManager.GetAxis("Vertical", PlayerID.One) > 0 
                 || vertical < 0 && vert < 0)
             {
