@@ -157,20 +157,20 @@ public class ObjectDetector : MonoBehaviour
                     hits.Add(hit);
                 }
                 
-                // Despite the name this picks the highest of the up to three hits.
-                float minHeight = float.MinValue;
-                int minHeightIndex = 0;
+                // Picks the highest of the up to three hits.
+                float maxHeight = float.MinValue;
+                int maxHeightIndex = 0;
                 for (int j = 0; j < hits.Count; j++)
                 {
-                    if (hits[j].point.y > minHeight)
+                    if (hits[j].point.y > maxHeight)
                     {
-                        minHeight = hits[j].point.y;
-                        minHeightIndex = j;
+                        maxHeight = hits[j].point.y;
+                        maxHeightIndex = j;
                     }
                 } 
                     
                 prevCheckHeight = currentCheckHeight;
-                currentCheckHeight = hits[minHeightIndex].point;
+                currentCheckHeight = hits[maxHeightIndex].point;
 
                 float distanceHorizon = GetHorizontalDistance(lastTarget, currentCheckHeight);
 
@@ -182,8 +182,8 @@ public class ObjectDetector : MonoBehaviour
                     if (distanceHorizon < objectDetectorSettings.distanceCheckBetweenPoints ||
                         Vector3.Distance(lastTarget, transform.position) < 0.1f)
                     {
-                        lastTarget = hits[minHeightIndex].point;
-                        heights.Add(Mathf.Abs(transform.position.y - minHeight));
+                        lastTarget = hits[maxHeightIndex].point;
+                        heights.Add(Mathf.Abs(transform.position.y - maxHeight));
                         topTargetPoint = lastTarget;
 
                         // prevHit is the hit chosen at the previous step, so the saved target is
@@ -200,7 +200,7 @@ public class ObjectDetector : MonoBehaviour
                     lastTopPoint = currentCheckHeight;
                 }
                 
-                prevHit = hits[minHeightIndex];
+                prevHit = hits[maxHeightIndex];
             }
 
             // Advances even when the ray missed, so the spacing stays constant.
