@@ -1,5 +1,5 @@
-// PlayerController's MoveChar(horizontal, vertical, rotation) runs and turns the body through its Rigidbody
-// velocity. The input already carries the character's speed bonus (PlayerController adds the Speed
+// MoveChar(horizontal, vertical, rotation), called by PlayerController, runs and turns the body through its
+// Rigidbody velocity. The input already carries the character's speed bonus (PlayerController adds the Speed
 // characteristic to forward input; the rival's AIController gives its own speed), so moveSpeed is metres
 // per second per unit of input.
 using UnityEngine;
