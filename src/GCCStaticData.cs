@@ -106,7 +106,7 @@ public static class GCCStaticData
 
 
 
-	// парсинг файла с StreamingAsseths
+	// парсинг файла с StreamingAssets
 	public static void parse_app_config()
 	{
 		string appConfigText = string.Empty;

@@ -128,25 +128,25 @@ public class GCCconfigsHandler : MonoBehaviour
 					default_storage_configs_string = default_storage_configs_load;
 			}
 			// иначе если в playerPrefs нету конфигов то будут загружены данные с конфига
-			// который находится в StreamingAsseth
+			// который находится в StreamingAssets
 			else if (balancer_config == "error")
 			{
-				string getStreamingAssethConfigs = string.Empty;
-				string getPathFileInStreamingAsseth = Path.Combine(Application.streamingAssetsPath, "default_storage_config.json");
+				string getStreamingAssetsConfigs = string.Empty;
+				string getPathFileInStreamingAssets = Path.Combine(Application.streamingAssetsPath, "default_storage_config.json");
 				// Where streamingAssetsPath is a URL, the file cannot be opened directly and is
 				// fetched with WWW instead.
-				if (getPathFileInStreamingAsseth.Contains("://"))
+				if (getPathFileInStreamingAssets.Contains("://"))
 				{
-					WWW www = new WWW(getPathFileInStreamingAsseth);
+					WWW www = new WWW(getPathFileInStreamingAssets);
 					while (!www.isDone) { }
-					getStreamingAssethConfigs = www.text;
+					getStreamingAssetsConfigs = www.text;
 					www.Dispose();
 				}
 				else
-					using (StreamReader sr = File.OpenText(getPathFileInStreamingAsseth))
-						getStreamingAssethConfigs = sr.ReadToEnd();
+					using (StreamReader sr = File.OpenText(getPathFileInStreamingAssets))
+						getStreamingAssetsConfigs = sr.ReadToEnd();
 
-				default_storage_configs_string = getStreamingAssethConfigs;
+				default_storage_configs_string = getStreamingAssetsConfigs;
 			}
 			else
 				default_storage_configs_string = default_storage_configs_load;
@@ -158,7 +158,7 @@ public class GCCconfigsHandler : MonoBehaviour
 			PlayerPrefs.Save();
 
 
-			// спарсил данные (не важно с какого конфига, Prefs или StreamingAsseth)
+			// спарсил данные (не важно с какого конфига, Prefs или StreamingAssets)
 			jsonNode = JSON.Parse(PlayerPrefs.GetString("default_storage_configs"));
 
 			JSONNode stringToJSonNode = JSON.Parse(default_storage_configs_string);
