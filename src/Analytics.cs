@@ -522,10 +522,9 @@ public class Analytics{
 
 	public static void FullScreenOfferShow()
 	{
-		// The key is "countInSession", but the value comes from GameStats.CointInSession.
 		var parameters = new Dictionary <string, string>
 		{
-			{"countInSession"  , GameStats.CointInSession.ToString()},
+			{"countInSession"  , GameStats.CountInSession.ToString()},
 			{"source", GameStats.sourceFullScreenOffer},
 			{"version_config", GccParser.Instance.OffersVersion}
 		};

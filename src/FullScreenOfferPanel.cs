@@ -72,7 +72,7 @@ public class FullScreenOfferPanel : Panel
         base.ShowPanel();
         // Freezes gameplay while the offer is open; HidePanel always sets the scale back to 1.
         Time.timeScale = 0;
-        GameStats.CointInSession++;
+        GameStats.CountInSession++;
         PriceReview();
         if (purchasButtonText != null)
         {

@@ -867,7 +867,7 @@ public class GameStats
 
 	public static BonusDownSettings currentBonusDownSettings = new BonusDownSettings();
 
-	public static int CointInSession = 0;
+	public static int CountInSession = 0;
 
 	public static string sourceFullScreenOffer = string.Empty;
 
